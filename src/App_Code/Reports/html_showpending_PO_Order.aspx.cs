@@ -1,0 +1,393 @@
+using System;
+using System.Data;
+using System.Data.SqlClient;
+using System.Web;
+using System.Web.Security;
+using System.Web.UI;
+using System.Web.UI.WebControls;
+using System.Web.UI.WebControls.WebParts;
+
+
+public partial class html_showpending_PO_Order :  System.Web.UI.Page
+{
+    SqlConnection cn = new SqlConnection();
+
+    string to_date = "";
+    string start_date = "";
+    private string month22 = "";
+    private string year22 = "";
+    private string month_sting = "", year_no = "";
+    private int user_id;
+    public string EID;
+    private DataTable dt;
+    public string Type;
+
+    
+    protected void Page_Load(object sender, EventArgs e)
+    {
+        if (!IsPostBack)
+        {
+            if (Session["Admin"] == null && Session["User_id"] == null)
+            {
+                Response.Redirect("~/index.aspx");
+            }
+            
+                user_id = int.Parse(Session["User_id"].ToString());
+                to_date = DateTime.Now.ToString("dd-MM-yyyy"); //dd-MM-yyyy
+                month22 = System.Convert.ToString(DateTime.Now.Month);
+                year22 = System.Convert.ToString(DateTime.Now.Year);
+                year_no = year22;
+                start_date = 1 + "-" + month22 + "-" + year22; 
+                hf_year_no_enquiry.Value = year22.ToString();
+                hf_month_no_enquiry.Value = month22.ToString();
+                hf_from_date_enquiry.Value = start_date;
+                hf_todate_enquiry.Value = to_date;
+                 month_sting = find_month(month22);
+                if (month22 == "11" || month22 == "12" || month22 == "10")
+                {
+                }
+                else
+                {
+                    month22 = "0" + month22;
+                }
+            
+                lblCurrentMonth.Text = month_sting + " " + year_no;
+                lbl_no_search.Text = "";
+                BindPrincipal();
+        }
+         user_id = int.Parse(Session["User_id"].ToString());
+         bindcust();
+    }
+    protected void bindcust()
+    {
+        try
+        {
+            DataTable dt = new DataTable();
+            dt = dbconnect.getData("select e.eid,e.ECode,e.EName,e.Designation from EmployeeMaster e inner join AdminSignin as a on a.Username=e.EUname and a.rowid='" + Session["RowId"].ToString().Replace("'", "''") + "' and a.user_id=" + user_id + "");
+            if (dt.Rows.Count > 0)
+            {
+                EID = dt.Rows[0]["eid"].ToString();
+                Type = dt.Rows[0]["Designation"].ToString();
+            }
+        }
+        catch (Exception ex)
+        {
+            ErrorLog.write(ex);
+        }
+    }
+
+     protected void BindPrincipal()
+    {
+        DataTable dt = new DataTable();
+        dt = dbconnect.getData("select prince_id,Principal_Name from Principal_Master where user_id=" + user_id + "");
+        ddlType.Items.Insert(0, new ListItem("-Select-"));
+        if (dt.Rows.Count > 0)
+        {
+            ddlType.DataSource = dt;
+            ddlType.DataTextField = "Principal_Name";
+            ddlType.DataValueField = "prince_id";
+            ddlType.DataBind();
+        }
+        
+    }
+
+
+
+     protected void BindGrid2()
+     {
+       
+         try
+         {
+             DataTable dt = new DataTable();
+             if (Type == "E" || Type == "VA")
+             {
+                 string arr_city = "";
+
+                 dt = dbconnect.getData("select p.Principal_Name,c.CName as CrName,(SELECT [dbo].[ufsFormat] (ac.Date, 'dd Mmm yyyy')) as showdate ,ac.* from  Add_Customer_PO_Details ac inner join principal_Master p on p.Prince_id=ac.prince_id inner join ClientMaster c on c.CID=ac.Cust_id  where ac.user_id=" + user_id + " and ac.prince_id=" + int.Parse(ddlType.SelectedValue) + " and c.CrCity in(" + arr_city + ") and Status is NULL");
+               
+             }
+             else
+             {
+                 dt = dbconnect.getData("select p.Principal_Name,c.CName as CrName,(SELECT [dbo].[ufsFormat] (ac.Date, 'dd Mmm yyyy')) as showdate ,ac.* from  Add_Customer_PO_Details ac inner join principal_Master p on p.Prince_id=ac.prince_id inner join ClientMaster c on c.CID=ac.Cust_id  where ac.user_id=" + user_id + " and ac.prince_id=" + int.Parse(ddlType.SelectedValue) + " and Status is NULL" );
+
+             }
+             if (dt.Rows.Count > 0)
+             { 
+                 Panel2.Visible = true;
+                 Gr_PO_Details.Visible = true;
+                 Gr_PO_Details.DataSource = dt;
+                 Gr_PO_Details.DataBind();
+                 
+                 lbl_no_search.Text=dt.Rows.Count +" records found!!";
+                
+             } 
+                    else                
+                    {
+                        Gr_PO_Details.Visible = false;
+                        Panel2.Visible = false;
+                        lbl_no_search.Text = " No records found!!";
+                    }
+         }
+         catch (Exception ex)
+         {
+             ErrorLog.write(ex);
+         }
+     }
+
+     protected void ddlType_SelectedIndexChanged(object sender, EventArgs e)
+     {
+         try
+         {
+             int date_1st = 0;
+             int date_2 = 0;
+             int date_3 = 0;
+             int date_4 = 0;
+             int date_5 = 0;
+             int date_6 = 0;
+             int date_7 = 0;
+             int date_8 = 0;
+             int date_9 = 0;
+             int date_10 = 0;
+             int date_11 = 0;
+             int date_12 = 0;
+             int date_14 = 0;
+             string query1 = "select stages_id  from Monitoring_stages_id  where princ_id=" + int.Parse(ddlType.SelectedValue) + " and user_id=" + user_id + "";
+             dt = new DataTable();
+             dt = dbconnect.getData(query1);
+             if (dt.Rows.Count > 0)
+             {
+                 foreach (DataRow dr1 in dt.Rows)
+                 {
+
+
+                     string val2 = dr1["stages_id"].ToString();
+                     if (val2 == "10")
+                     {
+                         Gr_PO_Details.Columns[21].Visible = true;
+                         date_1st = 1; 
+                     }
+                     else
+                     {
+                         if (date_1st == 0)
+                         {
+                             Gr_PO_Details.Columns[21].Visible = false;
+                         }
+                     }
+
+                     if (val2 == "14")
+                     {
+                         Gr_PO_Details.Columns[17].Visible = true;
+                         date_2 = 1; 
+                     }
+                     else
+                     {
+                         if (date_2 == 0)
+                         {
+                             Gr_PO_Details.Columns[17].Visible = false;
+                         }
+                     }
+
+                     if (val2 == "15")
+                     {
+                         Gr_PO_Details.Columns[25].Visible = true;
+                         date_3 = 1;
+                     }
+                     else
+                     {
+                         if (date_3 == 0)
+                         {
+                             Gr_PO_Details.Columns[25].Visible = false;
+                         }
+                     }
+                     
+
+                     if (val2 == "16")
+                     {
+                         Gr_PO_Details.Columns[22].Visible = true;
+                         date_4 = 1;
+                     }
+                     else
+                     {
+                         if (date_4 == 0)
+                         {
+                             Gr_PO_Details.Columns[22].Visible = false;
+                         }
+                     }
+
+                     if (val2 == "17")
+                     {
+                         Gr_PO_Details.Columns[19].Visible = true;
+                         date_5 = 1;
+                     }
+                     else
+                     {
+                         if (date_5 == 0)
+                         {
+                             Gr_PO_Details.Columns[19].Visible = false;
+                         }
+                     }
+                     if (val2 == "18")
+                     {
+                         Gr_PO_Details.Columns[20].Visible = true;
+                         date_6 = 1;
+                     }
+                     else
+                     {
+                         if (date_6 == 0)
+                         {
+                             Gr_PO_Details.Columns[20].Visible = false;
+                         }
+                     }
+                     if (val2 == "20")
+                     {
+                         Gr_PO_Details.Columns[18].Visible = true;
+                         date_7 = 1;
+                     }
+                     else
+                     {
+                         if (date_7 == 0)
+                         {
+                             Gr_PO_Details.Columns[18].Visible = false;
+                         }
+                     }
+
+                     if (val2 == "21")
+                     {
+                         Gr_PO_Details.Columns[15].Visible = true;
+                         date_8 = 1;
+                     }
+                     else
+                     {
+                         if (date_8 == 0)
+                         {
+                             Gr_PO_Details.Columns[15].Visible = false;
+                         }
+                     }
+                     if (val2 == "22")
+                     {
+                         Gr_PO_Details.Columns[16].Visible = true;
+                         date_9 = 1;
+                     }
+                     else
+                     {
+                         if (date_9 == 0)
+                         {
+                             Gr_PO_Details.Columns[16].Visible = false;
+                         }
+                     }
+                     if (val2 == "23")
+                     {
+                         Gr_PO_Details.Columns[14].Visible = true;
+                         date_10 = 1;
+                     }
+                     else
+                     {
+                         if (date_10 == 0)
+                         {
+                             Gr_PO_Details.Columns[14].Visible = false;
+                         }
+                     }
+                     if (val2 == "24")
+                     {
+                         Gr_PO_Details.Columns[26].Visible = true;
+                         date_11 = 1;
+                     }
+                     else
+                     {
+                         if (date_11 == 0)
+                         {
+                             Gr_PO_Details.Columns[26].Visible = false;
+                         }
+                     }
+                     if (val2 == "25")
+                     {
+                         Gr_PO_Details.Columns[23].Visible = true;
+                         date_12 = 1;
+                     }
+                     else
+                     {
+                         if (date_12 == 0)
+                         {
+                             Gr_PO_Details.Columns[23].Visible = false;
+                         }
+                     }
+                     if (val2 == "26")
+                     {
+                         Gr_PO_Details.Columns[24].Visible = true;
+                         date_14 = 1;
+                     }
+                     else
+                     {
+                         if (date_14 == 0)
+                         {
+                             Gr_PO_Details.Columns[24].Visible = false;
+                         }
+                     }
+                 }
+                 BindGrid2();
+                 Panel2.Visible = true;
+             }
+         }
+         catch (Exception ex)
+         {
+             ErrorLog.write(ex);
+         }
+     }
+
+     public string find_month(string monthnumber)
+    {
+        string monthname22 = "";
+        if (monthnumber == "1")
+        {
+            monthname22 = "January";
+        }
+        else if (monthnumber == "2")
+        {
+            monthname22 = "February";
+        }
+        else if (monthnumber == "3")
+        {
+            monthname22 = "March";
+        }
+        else if (monthnumber == "4")
+        {
+            monthname22 = "April";
+        }
+        else if (monthnumber == "5")
+        {
+            monthname22 = "May";
+        }
+        else if (monthnumber == "6")
+        {
+            monthname22 = "June";
+        }
+        else if (monthnumber == "7")
+        {
+            monthname22 = "July";
+        }
+        else if (monthnumber == "8")
+        {
+            monthname22 = "August";
+        }
+        else if (monthnumber == "9")
+        {
+            monthname22 = "September";
+        }
+        else if (monthnumber == "10")
+        {
+            monthname22 = "October";
+        }
+        else if (monthnumber == "11")
+        {
+            monthname22 = "November";
+        }
+        else if (monthnumber == "12")
+        {
+            monthname22 = "December";
+        }
+        return monthname22;
+    }
+
+     
+     
+}
