@@ -58,7 +58,7 @@ namespace ASP {
                         message.IsBodyHtml = true;
                         message.Subject = "Your Project Monitor Password.";
                         message.Body = body;
-                        SmtpClient smtp = new SmtpClient("smtp.mail.example", 25);
+                        SmtpClient smtp = new SmtpClient(ConfigurationManager.AppSettings["SmtpHost"], int.Parse(ConfigurationManager.AppSettings["SmtpPort"]));
                         smtp.Credentials = new NetworkCredential("mailer@mail.example", "<SMTP_PASSWORD>");
                         smtp.EnableSsl = false;
                         smtp.Send(message);

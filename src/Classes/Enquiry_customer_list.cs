@@ -1,0 +1,3 @@
+public class Enquiry_customer_list
+{
+}
