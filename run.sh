@@ -41,7 +41,7 @@ SQLSTANDIN_PORT=1433 SQLSTANDIN_PG="Host=$RUN/pg;Port=$PG_PORT;Username=postgres
     dotnet "$RUN/sqlserver/SqlServer.dll" >"$RUN/sqlserver.log" 2>&1 &
 pids+=($!)
 # mail: every message the site sends is printed to run/mail.log
-python3 -u -m aiosmtpd -n -l 127.0.0.1:2525 >"$RUN/mail.log" 2>&1 &
+/usr/bin/python3 -u -m aiosmtpd -n -l 127.0.0.1:2525 >"$RUN/mail.log" 2>&1 &
 pids+=($!)
 fastcgi-mono-server4 /applications=/:"$ROOT/src/" /socket=tcp:127.0.0.1:9000 /logfile="$RUN/fastcgi.log" >"$RUN/fastcgi.out" 2>&1 &
 pids+=($!)
@@ -50,7 +50,7 @@ pids+=($!)
 wait_port 1433; wait_port 2525; wait_port 9000; wait_port 8080
 
 if [ "${1:-}" = test ]; then
-    dotnet test tests/ProjectMonitor.Tests.csproj -nologo
+    MAIL_LOG=$RUN/mail.log dotnet test tests/ProjectMonitor.Tests.csproj -nologo
     exit $?
 fi
 echo "Project Monitor: http://127.0.0.1:8080/ (Ctrl-C stops it)"

@@ -1,0 +1,140 @@
+using System.Data;
+using System.Data.SqlClient;
+using System.Net;
+using System.Text.RegularExpressions;
+
+namespace ProjectMonitor.Tests;
+
+// Drives the running site as a browser does: cookies, the form's fields posted back with its hidden fields,
+// controls named by their ID and posted under their full name (ctl00$ContentPlaceHolder1$...).
+public class Browser
+{
+    public const string Director = "director@company.example", DirectorPassword = "director123";
+    public const string Employee = "employee@company.example", EmployeePassword = "employee123";
+    const string ConnectionString = "Data Source=127.0.0.1,1433;Initial Catalog=Project_monitor;User ID=sa;Password=project_monitor;Encrypt=false";
+
+    readonly HttpClient client = new(new HttpClientHandler { CookieContainer = new CookieContainer() }) { BaseAddress = new Uri("http://127.0.0.1:8080/") };
+    public string Html { get; private set; } = "";
+    public Uri Url { get; private set; }
+
+    public static async Task<Browser> SignIn(string email, string password)
+    {
+        var browser = new Browser();
+        await browser.Open("index.aspx");
+        await browser.Submit("btnSignin", ("txtEmail", email), ("txtPassword", password));
+        return browser;
+    }
+
+    public async Task<string> Open(string path) => await Read(await client.GetAsync(path));
+
+    // Clicks a submit button after setting fields (a check box: "on" ticks it, null clears it).
+    public Task<string> Submit(string button, params (string id, string value)[] fields)
+    {
+        var form = Fill(fields);
+        form[Name(button)] = Attr(Tag(Name(button)), "value") ?? "";
+        return Post(form);
+    }
+
+    // A __doPostBack link (LinkButton, grid command): the index-th target ending in id, with its argument.
+    public Task<string> Click(string id, int index = 0, params (string id, string value)[] fields)
+    {
+        var links = Regex.Matches(WebUtility.HtmlDecode(Html), @"__doPostBack\('([^']*" + Regex.Escape(id) + @")','([^']*)'\)");
+        var form = Fill(fields);
+        form["__EVENTTARGET"] = links[index].Groups[1].Value;
+        form["__EVENTARGUMENT"] = links[index].Groups[2].Value;
+        return Post(form);
+    }
+
+    // Changes an AutoPostBack drop-down list.
+    public Task<string> Select(string id, string value)
+    {
+        var form = Fill([(id, value)]);
+        form["__EVENTTARGET"] = Name(id);
+        form["__EVENTARGUMENT"] = "";
+        return Post(form);
+    }
+
+    public async Task<string> PageMethod(string path, string json)
+    {
+        var content = new StringContent(json, System.Text.Encoding.UTF8, "application/json");
+        var response = await client.PostAsync(path, content);
+        return await response.Content.ReadAsStringAsync();
+    }
+
+    public string Name(string id)
+    {
+        var match = Regex.Match(Html, "name=\"((?:[^\"]*\\$)?" + Regex.Escape(id) + ")\"");
+        if (!match.Success) throw new InvalidOperationException("no control " + id + " on " + Url);
+        return match.Groups[1].Value;
+    }
+
+    public string Text(string id)
+    {
+        var match = Regex.Match(Html, "<(\\w+)[^>]* id=\"(?:[^\"]*_)?" + Regex.Escape(id) + "\"[^>]*>(.*?)</\\1>", RegexOptions.Singleline);
+        return match.Success ? WebUtility.HtmlDecode(Regex.Replace(match.Groups[2].Value, "<[^>]*>", "")).Trim() : null;
+    }
+
+    public string Value(string id) => Attr(Tag(Name(id)), "value");
+
+    async Task<string> Post(Dictionary<string, string> form) => await Read(await client.PostAsync(Url, new FormUrlEncodedContent(form)));
+
+    async Task<string> Read(HttpResponseMessage response)
+    {
+        Url = response.RequestMessage.RequestUri;
+        Html = await response.Content.ReadAsStringAsync();
+        Assert.True(response.IsSuccessStatusCode, Url + ": " + (int)response.StatusCode + "\n" + Html);
+        return Html;
+    }
+
+    Dictionary<string, string> Fill((string id, string value)[] fields)
+    {
+        var form = new Dictionary<string, string>();
+        foreach (Match input in Regex.Matches(Html, "<input [^>]*>"))
+        {
+            string tag = input.Value, type = Attr(tag, "type") ?? "text", name = Attr(tag, "name");
+            if (name == null || type is "submit" or "button" or "image" || (type is "checkbox" or "radio" && !tag.Contains("checked"))) continue;
+            form[name] = Attr(tag, "value") ?? "on";
+        }
+        foreach (Match select in Regex.Matches(Html, "<select [^>]*name=\"([^\"]*)\"[^>]*>(.*?)</select>", RegexOptions.Singleline))
+        {
+            var options = Regex.Matches(select.Groups[2].Value, "<option[^>]*>").Select(o => o.Value).ToList();
+            var chosen = options.FirstOrDefault(o => o.Contains("selected")) ?? options.FirstOrDefault();
+            if (chosen != null) form[select.Groups[1].Value] = Attr(chosen, "value");
+        }
+        foreach (Match area in Regex.Matches(Html, "<textarea [^>]*name=\"([^\"]*)\"[^>]*>(.*?)</textarea>", RegexOptions.Singleline))
+            form[area.Groups[1].Value] = WebUtility.HtmlDecode(area.Groups[2].Value).TrimStart('\r', '\n');
+        foreach (var (id, value) in fields)
+        {
+            if (value == null) form.Remove(Name(id));
+            else form[Name(id)] = value;
+        }
+        return form;
+    }
+
+    string Tag(string name) => Regex.Match(Html, "<input [^>]*name=\"" + Regex.Escape(name) + "\"[^>]*>").Value;
+
+    static string Attr(string tag, string attr)
+    {
+        var match = Regex.Match(tag, "\\s" + attr + "=\"([^\"]*)\"");
+        return match.Success ? WebUtility.HtmlDecode(match.Groups[1].Value) : null;
+    }
+
+    // The database, read and written through the SQL Server stand-in.
+    public static DataTable Query(string sql)
+    {
+        var table = new DataTable();
+        using var adapter = new SqlDataAdapter(sql, ConnectionString);
+        adapter.Fill(table);
+        return table;
+    }
+
+    public static object Scalar(string sql) => Query(sql).Rows[0][0];
+
+    public static int Execute(string sql)
+    {
+        using var connection = new SqlConnection(ConnectionString);
+        connection.Open();
+        using var command = new SqlCommand(sql, connection);
+        return command.ExecuteNonQuery();
+    }
+}

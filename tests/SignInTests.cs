@@ -1,0 +1,38 @@
+namespace ProjectMonitor.Tests;
+
+public class SignInTests
+{
+    [Fact]
+    public async Task Director_signs_in_and_sees_the_menu_and_the_pending_count()
+    {
+        var browser = await Browser.SignIn(Browser.Director, Browser.DirectorPassword);
+        Assert.Contains("Signed in as director@company.example.", browser.Text("lblSignedIn"));
+        Assert.Contains("/html/Request_Approval.aspx", browser.Html);
+        Assert.Equal(Browser.Scalar("select count(*) from AvailLeaves a inner join EmployeeMaster e on a.ECode=e.EID where a.Approve='Pending' and e.user_id=1").ToString(), browser.Text("lbl_count_records"));
+    }
+
+    [Fact]
+    public async Task A_wrong_password_is_refused_and_pages_send_the_visitor_to_the_sign_in()
+    {
+        var browser = await Browser.SignIn(Browser.Director, "wrong");
+        Assert.Equal("Wrong e-mail or password.", browser.Text("lblMsg"));
+        Assert.DoesNotContain("/html/Request_Approval.aspx", browser.Html);
+        await browser.Open("Admin/AssignAdvance.aspx");
+        Assert.EndsWith("/index.aspx", browser.Url.AbsolutePath);
+    }
+
+    [Fact]
+    public async Task A_forgotten_password_is_mailed_and_an_unknown_email_is_told_so()
+    {
+        var browser = new Browser();
+        await browser.Open("html/ForgotPassword.aspx");
+        await browser.Submit("txtSubmit", ("txtEmail", Browser.Employee));
+        Assert.Equal("Your password has been send to your email id.", browser.Text("Label1"));
+        string mailLog = Environment.GetEnvironmentVariable("MAIL_LOG");
+        for (int i = 0; i < 20 && !File.ReadAllText(mailLog).Contains("employee123"); i++) await Task.Delay(250);
+        Assert.Contains("employee123", File.ReadAllText(mailLog));
+
+        await browser.Submit("txtSubmit", ("txtEmail", "nobody@company.example"));
+        Assert.Equal("Enter Valid email id.", browser.Text("lbl_pass_msg"));
+    }
+}
