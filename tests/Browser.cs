@@ -74,6 +74,13 @@ public class Browser
         return match.Success ? WebUtility.HtmlDecode(Regex.Replace(match.Groups[2].Value, "<[^>]*>", "")).Trim() : null;
     }
 
+    public static string Unique(string prefix) => prefix + " " + Guid.NewGuid().ToString("N")[..8];
+
+    // The table row that shows text, and the full name of a control in it.
+    public string Row(string text) => Regex.Matches(Html, "<tr.*?</tr>", RegexOptions.Singleline).Select(m => m.Value).FirstOrDefault(r => r.Contains(text)) ?? "";
+
+    public string NameInRow(string text, string id) => Regex.Match(Row(text), "name=\"([^\"]*\\$" + Regex.Escape(id) + ")\"").Groups[1].Value;
+
     public string Value(string id) => Attr(Tag(Name(id)), "value");
 
     async Task<string> Post(Dictionary<string, string> form) => await Read(await client.PostAsync(Url, new FormUrlEncodedContent(form)));

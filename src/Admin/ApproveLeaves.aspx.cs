@@ -26,7 +26,7 @@ namespace ASP {
 
         private void bindgrid() {
             try {
-                DataTable leaves = dbconnect.getData("SELECT a.RowId,e.EName,fromdatevar,Todatevar,Purpose,Type,Dayscount from AvailLeaves a,EmployeeMaster e where a.ECode=e.EID and Approve='Pending' and e.user_id=" + user_id);
+                DataTable leaves = dbconnect.getData("SELECT a.RowId,e.EName,fromdatevar,Todatevar,Purpose,a.Type,Dayscount from AvailLeaves a,EmployeeMaster e where a.ECode=e.EID and Approve='Pending' and e.user_id=" + user_id);
                 if (leaves.Rows.Count == 0) {
                     Panel4.Visible = false;
                 } else {
