@@ -100,7 +100,7 @@ public class Browser
         {
             string tag = input.Value, type = Attr(tag, "type") ?? "text", name = Attr(tag, "name");
             if (name == null || type is "submit" or "button" or "image" || (type is "checkbox" or "radio" && !tag.Contains("checked"))) continue;
-            form[name] = Attr(tag, "value") ?? "on";
+            form[name] = Attr(tag, "value") ?? (type is "checkbox" or "radio" ? "on" : "");
         }
         foreach (Match select in Regex.Matches(Html, "<select [^>]*name=\"([^\"]*)\"[^>]*>(.*?)</select>", RegexOptions.Singleline))
         {

@@ -8,7 +8,9 @@ public class SignInTests
         var browser = await Browser.SignIn(Browser.Director, Browser.DirectorPassword);
         Assert.Contains("Signed in as director@company.example.", browser.Text("lblSignedIn"));
         Assert.Contains("/html/Request_Approval.aspx", browser.Html);
-        Assert.Equal(Browser.Scalar("select count(*) from AvailLeaves a inner join EmployeeMaster e on a.ECode=e.EID where a.Approve='Pending' and e.user_id=1").ToString(), browser.Text("lbl_count_records"));
+        string waiting = "select (select count(*) from AvailLeaves a inner join EmployeeMaster e on a.ECode=e.EID where a.Approve='Pending' and e.user_id=1)"
+            + string.Concat(new[] { "request_data_for_date", "request_data_for_date_sub_sub_stage", "request_for_percentages_change" }.Select(t => $"+(select count(*) from {t} where status=0 and not_approved_status!=1 and user_id=1)"));
+        Assert.Equal(Browser.Scalar(waiting).ToString(), browser.Text("lbl_count_records"));
     }
 
     [Fact]

@@ -97,7 +97,7 @@ GO
 
 CREATE PROCEDURE SpAssignAdvance AS
 INSERT INTO AssignAdvance (EmpID, AssignAdvance, AssignedDate, Balance, user_id)
-VALUES (@EmpID, @AssignAdvance, @AssignedDate, @AssignAdvance, @user_id);
+VALUES (@EmpID, @AssignAdvance, @AssignedDate::date + localtime, @AssignAdvance, @user_id);
 GO
 
 CREATE PROCEDURE SpPayment AS
