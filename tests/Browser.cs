@@ -38,21 +38,30 @@ public class Browser
     // A __doPostBack link (LinkButton, grid command): the index-th target ending in id, with its argument.
     public Task<string> Click(string id, int index = 0, params (string id, string value)[] fields)
     {
-        var links = Regex.Matches(WebUtility.HtmlDecode(Html), @"__doPostBack\('([^']*" + Regex.Escape(id) + @")','([^']*)'\)");
+        var link = Links(Html).Where(l => l.target.EndsWith(id)).ElementAt(index);
+        return PostBack(link.target, link.argument, fields);
+    }
+
+    // The __doPostBack link in the row that shows text whose target ends in id or whose argument is id or id$...
+    public Task<string> ClickInRow(string text, string id, params (string id, string value)[] fields)
+    {
+        var link = Links(Row(text)).First(l => l.target.EndsWith(id) || l.argument == id || l.argument.StartsWith(id + "$"));
+        return PostBack(link.target, link.argument, fields);
+    }
+
+    static IEnumerable<(string target, string argument)> Links(string html) =>
+        Regex.Matches(WebUtility.HtmlDecode(html), @"__doPostBack\('([^']*)','([^']*)'\)").Select(m => (m.Groups[1].Value, m.Groups[2].Value));
+
+    Task<string> PostBack(string target, string argument, (string id, string value)[] fields)
+    {
         var form = Fill(fields);
-        form["__EVENTTARGET"] = links[index].Groups[1].Value;
-        form["__EVENTARGUMENT"] = links[index].Groups[2].Value;
+        form["__EVENTTARGET"] = target;
+        form["__EVENTARGUMENT"] = argument;
         return Post(form);
     }
 
     // Changes an AutoPostBack drop-down list.
-    public Task<string> Select(string id, string value)
-    {
-        var form = Fill([(id, value)]);
-        form["__EVENTTARGET"] = Name(id);
-        form["__EVENTARGUMENT"] = "";
-        return Post(form);
-    }
+    public Task<string> Select(string id, string value) => PostBack(Name(id), "", [(id, value)]);
 
     public async Task<string> PageMethod(string path, string json)
     {

@@ -13,12 +13,13 @@ public class LeavesTests
         Assert.Contains("20-12-2026 To 22-12-2026", browser.Row(multiple));
         Assert.DoesNotContain(" To ", browser.Row(single));
         int pending = int.Parse(browser.Text("lbl_count_records"));
+        string last = browser.Html.IndexOf(single) > browser.Html.IndexOf(multiple) ? "Approved successfully" : "Not Approved";
 
         await browser.Submit("btnApprove", (browser.NameInRow(single, "chk_all"), "on"), (browser.NameInRow(multiple, "chk_all_Not"), "on"));
 
         Assert.Equal("Approve", Browser.Scalar($"select Approve from AvailLeaves where RowId={first}"));
         Assert.Equal("Not Approve", Browser.Scalar($"select Approve from AvailLeaves where RowId={second}"));
-        Assert.Equal("Not Approved", browser.Text("lblTestChk"));
+        Assert.Equal(last, browser.Text("lblTestChk"));
         Assert.Equal((pending - 2).ToString(), browser.Text("lbl_count_records"));
         Assert.DoesNotContain(single, browser.Html);
         Assert.DoesNotContain(multiple, browser.Html);

@@ -73,9 +73,6 @@ CREATE TABLE IF NOT EXISTS STf_Notifications (id serial PRIMARY KEY, record_id i
   eid int, description varchar, action int, page_name varchar, created_date timestamp DEFAULT now());
 CREATE TABLE IF NOT EXISTS Enquiry_end_status_master (status_id serial PRIMARY KEY, status_desc varchar,
   status_value int, user_id int);
--- the employees assigned to a record (record_type e.g. 'Payment')
-CREATE TABLE IF NOT EXISTS Assigned_Employee (id serial PRIMARY KEY, user_id int, record_id int,
-  record_type varchar, eid int);
 
 INSERT INTO EmployeeMaster (EID, ECode, EName, EUname, Designation, Type, email, Reporting_admin_eid, user_id) VALUES
   (1, 'E001', 'Director One', 'director@company.example', 'Director', 'A', 'director@company.example', NULL, 1),

@@ -73,6 +73,7 @@ public partial class html_closedinvoice : System.Web.UI.Page
                 
                 bindgridview3();
             }
+            User_id = int.Parse(Session["User_id"].ToString());
        }
         catch (Exception ex)
         {
