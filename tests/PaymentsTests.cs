@@ -82,13 +82,13 @@ public class PaymentsTests
     [Fact]
     public async Task A_payment_updated_then_deleted_leaves_the_list_notifies_and_mails()
     {
-        string name = Browser.Unique("Bank");
+        string name = Browser.Unique("Bank"), bank = Browser.Unique("Chq"), kept = Browser.Unique("Kept");
         int rowid = Invoice(Customer(name), name, 5000, "2026-04-01");
-        Browser.Execute($"insert into Payment (Rowid, Received_Payment, Payment_Type, Bank_Detail, user_id) values ({rowid}, 1000, 'Cash', '{name}', 1)");
-        int id = Id($"select Id from Payment where Bank_Detail='{name}'");
+        Browser.Execute($"insert into Payment (Rowid, Received_Payment, Payment_Type, Bank_Detail, user_id) values ({rowid}, 1000, 'Cash', '{bank}', 1), ({rowid}, 300, 'Cash', '{kept}', 1)");
+        int id = Id($"select Id from Payment where Bank_Detail='{bank}'");
         var b = await Browser.SignIn(Browser.Director, Browser.DirectorPassword);
         await b.Open("html/payment.aspx");
-        await ClickInRow(b, name, "lnkEdit");
+        await ClickInRow(b, bank, "lnkEdit");
         await b.Click("lnkUpdate", 0, ("ReceiveP", "2500"), ("PType", "NEFT"), ("bank", name + "u"));
         Assert.Matches("2500.00.*NEFT", b.Row(name + "u").Replace("\n", ""));
         AssertNotified(id, 2);
@@ -96,7 +96,8 @@ public class PaymentsTests
 
         await ClickInRow(b, name + "u", "lnkDelete");
         Assert.Equal("Record deleted successfully.", b.Text("lbl_delete_msg"));
-        Assert.Equal("", b.Row(name));
+        Assert.Equal("", b.Row(name + "u"));
+        Assert.NotEqual("", b.Row(kept));
         Assert.Equal("Y", Browser.Scalar($"select delestatus from Payment where Id={id}"));
         AssertNotified(id, 3);
         await AssertMailed("Payment Deleted", name + "u");
