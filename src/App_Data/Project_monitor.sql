@@ -74,6 +74,14 @@ CREATE TABLE IF NOT EXISTS STf_Notifications (id serial PRIMARY KEY, record_id i
 CREATE TABLE IF NOT EXISTS Enquiry_end_status_master (status_id serial PRIMARY KEY, status_desc varchar,
   status_value int, user_id int);
 
+-- every sub stage with its dates as dd-mm-yyyy and the days left to its PDC (negative when past)
+CREATE OR REPLACE VIEW Stage_days_remaining AS
+SELECT ps.substage_id, ps.user_id, ps.EMPid, p.PName, pm.Mainstage_name, ps.sub_stage_desc, e.EName,
+  to_char(ps.start_date, 'DD-MM-YYYY') AS start_date, to_char(ps.PDC_date, 'DD-MM-YYYY') AS pdc_date,
+  (ps.PDC_date::date - current_date) AS totaldays, ps.PDC_date AS pdc
+FROM Project_Sub_stages ps INNER JOIN ProjectMain_stages pm ON pm.Mainstage_ID = ps.Mainstage_ID
+  INNER JOIN Project_master p ON p.PrID = pm.prid LEFT JOIN EmployeeMaster e ON e.EID = ps.EMPid;
+
 INSERT INTO EmployeeMaster (EID, ECode, EName, EUname, Designation, Type, email, Reporting_admin_eid, user_id) VALUES
   (1, 'E001', 'Director One', 'director@company.example', 'Director', 'A', 'director@company.example', NULL, 1),
   (2, 'E002', 'Employee One', 'employee@company.example', 'Engineer', 'E', 'employee@company.example', 1, 1)
@@ -173,21 +181,13 @@ WHERE ps.user_id = @user_id ORDER BY ps.PDC_date, ps.substage_id;
 GO
 
 CREATE PROCEDURE select_Days_remaining_to_complete_stage_list AS
-SELECT ps.substage_id, p.PName, pm.Mainstage_name, ps.sub_stage_desc, e.EName,
-  to_char(ps.start_date, 'DD-MM-YYYY') AS start_date, to_char(ps.PDC_date, 'DD-MM-YYYY') AS pdc_date,
-  (ps.PDC_date::date - current_date) AS totaldays
-FROM Project_Sub_stages ps INNER JOIN ProjectMain_stages pm ON pm.Mainstage_ID = ps.Mainstage_ID
-  INNER JOIN Project_master p ON p.PrID = pm.prid LEFT JOIN EmployeeMaster e ON e.EID = ps.EMPid
-WHERE ps.user_id = @User_id ORDER BY ps.PDC_date, ps.substage_id;
+SELECT substage_id, PName, Mainstage_name, sub_stage_desc, EName, start_date, pdc_date, totaldays
+FROM Stage_days_remaining WHERE user_id = @User_id ORDER BY pdc, substage_id;
 GO
 
 CREATE PROCEDURE select_Days_remaining_to_complete_stage_list_employee AS
-SELECT ps.substage_id, p.PName, pm.Mainstage_name, ps.sub_stage_desc, e.EName,
-  to_char(ps.start_date, 'DD-MM-YYYY') AS start_date, to_char(ps.PDC_date, 'DD-MM-YYYY') AS pdc_date,
-  (ps.PDC_date::date - current_date) AS totaldays
-FROM Project_Sub_stages ps INNER JOIN ProjectMain_stages pm ON pm.Mainstage_ID = ps.Mainstage_ID
-  INNER JOIN Project_master p ON p.PrID = pm.prid LEFT JOIN EmployeeMaster e ON e.EID = ps.EMPid
-WHERE ps.user_id = @User_id AND ps.EMPid = @eid ORDER BY ps.PDC_date, ps.substage_id;
+SELECT substage_id, PName, Mainstage_name, sub_stage_desc, EName, start_date, pdc_date, totaldays
+FROM Stage_days_remaining WHERE user_id = @User_id AND EMPid = @eid ORDER BY pdc, substage_id;
 GO
 
 CREATE PROCEDURE sp_select_employee_list_report AS
