@@ -30,16 +30,18 @@ public class PaymentsTests
         await b.ClickInRow(text, link);
     }
 
-    static void AssertNotified(int record, int action) =>
-        Assert.Equal(["1", "2"], Browser.Query($"select distinct eid from STf_Notifications where record_id={record} and action={action} and page_name='Paymentupdate' and eid in (1, 2) order by eid").Rows.Cast<System.Data.DataRow>().Select(r => r[0].ToString()));
+    // The seeded employees notified of the record: the invoice's employee (2), and the admin (1) when an employee acted.
+    static void AssertNotified(int record, int action, params string[] eids) =>
+        Assert.Equal(eids, Browser.Query($"select distinct eid from STf_Notifications where record_id={record} and action={action} and page_name='Paymentupdate' and eid in (1, 2) order by eid").Rows.Cast<System.Data.DataRow>().Select(r => r[0].ToString()));
 
-    // The alert mail whose text has all the given parts goes to the invoice's employee.
-    static async Task AssertMailed(params string[] parts)
+    // The alert mail whose text has all the given parts goes to the invoice's employee, copied to cc.
+    static async Task AssertMailed(string cc, params string[] parts)
     {
         string log = Environment.GetEnvironmentVariable("MAIL_LOG"), mail = null;
         for (int i = 0; i < 40 && mail == null; i++, await Task.Delay(250))
             mail = File.ReadAllText(log).Split("MESSAGE FOLLOWS").LastOrDefault(m => parts.All(m.Contains));
         Assert.Contains("employee@company.example", Regex.Match(mail ?? "", "^To:.*$", RegexOptions.Multiline).Value);
+        Assert.Equal(cc, Regex.Match(mail, "^Cc: (.*?)\\s*$", RegexOptions.Multiline).Groups[1].Value);
     }
 
     [Fact]
@@ -61,7 +63,7 @@ public class PaymentsTests
 
         await b.Submit("btnSubmit", ("txtAmount", "4000"), ("ddl_payment_terms", "Cheque"), ("TextBox1", name));
         Assert.Equal("Record inserted successfully", b.Text("lblInsert"));
-        AssertNotified(Id($"select Id from Payment where Bank_Detail='{name}'"), 1);
+        AssertNotified(Id($"select Id from Payment where Bank_Detail='{name}'"), 1, "1", "2");
         await b.Select("ddlpname", "-Select-");
         await b.Select("ddlpname", rowid.ToString());
         Assert.Equal("6,000.00", b.Value("txtpono"));
@@ -86,21 +88,23 @@ public class PaymentsTests
         int rowid = Invoice(Customer(name), name, 5000, "2026-04-01");
         Browser.Execute($"insert into Payment (Rowid, Received_Payment, Payment_Type, Bank_Detail, user_id) values ({rowid}, 1000, 'Cash', '{bank}', 1), ({rowid}, 300, 'Cash', '{kept}', 1)");
         int id = Id($"select Id from Payment where Bank_Detail='{bank}'");
-        var b = await Browser.SignIn(Browser.Director, Browser.DirectorPassword);
-        await b.Open("html/payment.aspx");
-        await ClickInRow(b, bank, "lnkEdit");
-        await b.Click("lnkUpdate", 0, ("ReceiveP", "2500"), ("PType", "NEFT"), ("bank", name + "u"));
-        Assert.Matches("2500.00.*NEFT", b.Row(name + "u").Replace("\n", ""));
-        AssertNotified(id, 2);
-        await AssertMailed("Payment Updated", name + "u");
+        var employee = await Browser.SignIn(Browser.Employee, Browser.EmployeePassword);
+        await employee.Open("html/payment.aspx");
+        await ClickInRow(employee, bank, "lnkEdit");
+        await employee.Click("lnkUpdate", 0, ("ReceiveP", "2500"), ("PType", "NEFT"), ("bank", name + "u"));
+        Assert.Matches("2500.00.*NEFT", employee.Row(name + "u").Replace("\n", ""));
+        AssertNotified(id, 2, "1", "2");
+        await AssertMailed("director@company.example", "Payment Updated", name + "u");
 
-        await ClickInRow(b, name + "u", "lnkDelete");
-        Assert.Equal("Record deleted successfully.", b.Text("lbl_delete_msg"));
-        Assert.Equal("", b.Row(name + "u"));
-        Assert.NotEqual("", b.Row(kept));
+        var director = await Browser.SignIn(Browser.Director, Browser.DirectorPassword);
+        await director.Open("html/payment.aspx");
+        await ClickInRow(director, name + "u", "lnkDelete");
+        Assert.Equal("Record deleted successfully.", director.Text("lbl_delete_msg"));
+        Assert.Equal("", director.Row(name + "u"));
+        Assert.NotEqual("", director.Row(kept));
         Assert.Equal("Y", Browser.Scalar($"select delestatus from Payment where Id={id}"));
-        AssertNotified(id, 3);
-        await AssertMailed("Payment Deleted", name + "u");
+        AssertNotified(id, 3, "2");
+        await AssertMailed("", "Payment Deleted", name + "u");
     }
 
     [Fact]

@@ -58,14 +58,14 @@ public partial class html_payment : System.Web.UI.Page
                 }
                 user_id = Int32.Parse(Session["User_id"].ToString());
 
-                EID = dbconnect.ExecScal("select e.eid,e.EName from EmployeeMaster e inner join AdminSignin as a on a.Username=e.EUname and a.user_id=" + user_id + "");
                 
-                Type = dbconnect.ExecScal("select Type from EmployeeMaster where EID='" + EID + "'and user_id=" + user_id + "");
                 
                 bind_client_name_drop_down();
                 BindGrid2();
             }
             user_id = Int32.Parse(Session["User_id"].ToString());
+            EID = dbconnect.ExecScal("select e.eid,e.EName from EmployeeMaster e inner join AdminSignin as a on a.Username=e.EUname and a.rowid=" + Convert.ToInt32(Session["RowId"]) + " and a.user_id=" + user_id + "");
+            Type = dbconnect.ExecScal("select Type from EmployeeMaster where EID='" + EID + "'and user_id=" + user_id + "");
 
         }
         catch (Exception ex)
