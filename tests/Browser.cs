@@ -135,6 +135,15 @@ public class Browser
         return match.Success ? WebUtility.HtmlDecode(match.Groups[1].Value) : null;
     }
 
+    // The last message of the mail log (run/mail.log) that has all the parts, waiting a few seconds for it; null when none came.
+    public static async Task<string> Mail(params string[] parts)
+    {
+        string mail = null;
+        for (int i = 0; i < 40 && mail == null; i++, await Task.Delay(250))
+            mail = File.ReadAllText(Environment.GetEnvironmentVariable("MAIL_LOG")).Split("MESSAGE FOLLOWS").LastOrDefault(m => parts.All(m.Contains));
+        return mail;
+    }
+
     // The database, read and written through the SQL Server stand-in.
     public static DataTable Query(string sql)
     {

@@ -1,5 +1,3 @@
-using System.Net;
-using System.Text.RegularExpressions;
 
 namespace ProjectMonitor.Tests;
 
@@ -83,8 +81,7 @@ public class ExpensesTests
         Expense(eid, kept, "100.10", 1);
         var browser = await Browser.SignIn(Browser.Director, Browser.DirectorPassword);
         await browser.Open("Admin/ApproveExpenses.aspx");
-        var names = Regex.Matches(WebUtility.HtmlDecode(browser.Html), @"lnkEName','[^']*'\)""[^>]*>([^<]*)<").Select(m => m.Groups[1].Value).ToList();
-        await browser.Click("lnkEName", names.IndexOf(name));
+        await browser.ClickInRow(name, "lnkEName");
         await browser.Submit("btnApprove");
         Assert.Equal("Please select Expenses to Approve", browser.Text("lblInsertApprove"));
 

@@ -37,9 +37,7 @@ public class PaymentsTests
     // The alert mail whose text has all the given parts goes to the invoice's employee, copied to cc.
     static async Task AssertMailed(string cc, params string[] parts)
     {
-        string log = Environment.GetEnvironmentVariable("MAIL_LOG"), mail = null;
-        for (int i = 0; i < 40 && mail == null; i++, await Task.Delay(250))
-            mail = File.ReadAllText(log).Split("MESSAGE FOLLOWS").LastOrDefault(m => parts.All(m.Contains));
+        string mail = await Browser.Mail(parts);
         Assert.Contains("employee@company.example", Regex.Match(mail ?? "", "^To:.*$", RegexOptions.Multiline).Value);
         Assert.Equal(cc, Regex.Match(mail, "^Cc: (.*?)\\s*$", RegexOptions.Multiline).Groups[1].Value);
     }

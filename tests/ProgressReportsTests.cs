@@ -12,9 +12,8 @@ public class ProgressReportsTests
     static string Day(string expr, string format = "DD-MM-YYYY") => Browser.Scalar($"select to_char({expr}, '{format}')").ToString();
 
     // The cell texts of the grid row holding text, or null.
-    static string[] Row(string html, string text) =>
-        Regex.Matches(html, "<tr[^>]*>(.*?)</tr>", RegexOptions.Singleline).Select(m => m.Groups[1].Value).Where(r => r.Contains(text))
-            .Select(r => Regex.Matches(r, "<td[^>]*>(.*?)</td>").Select(c => Regex.Replace(c.Groups[1].Value, "<[^>]*>|&nbsp;", "").Trim()).ToArray()).FirstOrDefault();
+    static string[] Row(Browser browser, string text) => browser.Row(text) is { Length: > 0 } row
+        ? Regex.Matches(row, "<td[^>]*>(.*?)</td>").Select(c => Regex.Replace(c.Groups[1].Value, "<[^>]*>|&nbsp;", "").Trim()).ToArray() : null;
 
     int Project(string client = null) =>
         Id($"insert into Project_master (PName, CID, user_id) values ('P{tag}', {(client == null ? "null" : Id($"insert into ClientMaster (CName, user_id) values ('{client}', 1)"))}, 1)");
@@ -36,13 +35,13 @@ public class ProgressReportsTests
         Sub(main, prid, "Due" + tag, 1, "current_date - 10", "current_date + 10");
         var director = await Browser.SignIn(Browser.Director, Browser.DirectorPassword);
         await director.Open("html/StagepercentagesAlert.aspx");
-        Assert.Equal(new[] { "P" + tag, "M40" + tag, "Due" + tag, "Director One", Day("current_date - 10"), Day("current_date + 10"), "10", "50" }, Row(director.Html, "Due" + tag));
+        Assert.Equal(new[] { "P" + tag, "M40" + tag, "Due" + tag, "Director One", Day("current_date - 10"), Day("current_date + 10"), "10", "50" }, Row(director, "Due" + tag));
         Assert.Matches($"S40{tag}</td>[^\n]*color:Red;\">-5<", director.Html);
 
         var employee = await Browser.SignIn(Browser.Employee, Browser.EmployeePassword);
         await employee.Open("html/StagepercentagesAlert.aspx");
-        Assert.NotNull(Row(employee.Html, "S40" + tag));
-        Assert.Null(Row(employee.Html, "Due" + tag));
+        Assert.NotNull(Row(employee, "S40" + tag));
+        Assert.Null(Row(employee, "Due" + tag));
     }
 
     [Fact]
@@ -52,7 +51,7 @@ public class ProgressReportsTests
         Browser.Execute($"insert into Work_progress (Prid, Mainstage_ID, substage_id, EID, progress_percentages, user_id) select {prid}, {main}, substage_id, 2, 35, 1 from Project_Sub_stages where Mainstage_ID = {main}");
         var browser = await Browser.SignIn(Browser.Director, Browser.DirectorPassword);
         await browser.Open("html/Completiondaysremaining.aspx");
-        Assert.Equal(new[] { "P" + tag, "M60" + tag, "S60" + tag, "Employee One", Day("current_date + 7"), "7", "35.00" }, Row(browser.Html, "S60" + tag));
+        Assert.Equal(new[] { "P" + tag, "M60" + tag, "S60" + tag, "Employee One", Day("current_date + 7"), "7", "35.00" }, Row(browser, "S60" + tag));
     }
 
     [Fact]
@@ -81,28 +80,25 @@ public class ProgressReportsTests
         return (browser, eid, Day("current_date", "DD/MM/YYYY"), Day(LastMonth, "DD/MM/YYYY"));
     }
 
-    static Task SelectEmployee(Browser browser, string name) =>
-        browser.ClickInRow(name, "lnk_mainstage");
-
     [Fact]
     public async Task Month_report_of_an_employee_moves_by_month_and_shows_a_date_range()
     {
         var (browser, _, today, lastMonth) = await Report();
-        await SelectEmployee(browser, "E" + tag);
-        Assert.Equal(new[] { today, "03:45", "P" + tag, "C" + tag, "M50" + tag, "S50" + tag, "", "A" + tag, "20.00", "150.00", "", "09:00", "11:30", "02:30" }, Row(browser.Html, "A" + tag));
-        Assert.Equal(new[] { "", "" }, Row(browser.Html, "B" + tag)[..2]);
-        Assert.Null(Row(browser.Html, "L" + tag));
+        await browser.ClickInRow("E" + tag, "lnk_mainstage");
+        Assert.Equal(new[] { today, "03:45", "P" + tag, "C" + tag, "M50" + tag, "S50" + tag, "", "A" + tag, "20.00", "150.00", "", "09:00", "11:30", "02:30" }, Row(browser, "A" + tag));
+        Assert.Equal(new[] { "", "" }, Row(browser, "B" + tag)[..2]);
+        Assert.Null(Row(browser, "L" + tag));
 
         await browser.Submit("btn_previus");
         Assert.Equal(DateTime.ParseExact(lastMonth, "dd/MM/yyyy", null).ToString("MMMM yyyy", CultureInfo.InvariantCulture), browser.Text("lbl_month_year"));
-        Assert.Equal(lastMonth, Row(browser.Html, "L" + tag)[0]);
+        Assert.Equal(lastMonth, Row(browser, "L" + tag)[0]);
         await browser.Submit("btn_next");
         Assert.Equal("You have reached at end of records.", browser.Text("lbl_end_msg"));
-        Assert.NotNull(Row(browser.Html, "A" + tag));
+        Assert.NotNull(Row(browser, "A" + tag));
 
         await browser.Submit("btn_show_employee_wise_reoprt", ("txt_from_date", lastMonth), ("txt_to_date", lastMonth));
-        Assert.NotNull(Row(browser.Html, "L" + tag));
-        Assert.Null(Row(browser.Html, "A" + tag));
+        Assert.NotNull(Row(browser, "L" + tag));
+        Assert.Null(Row(browser, "A" + tag));
     }
 
     [Fact]
@@ -111,7 +107,7 @@ public class ProgressReportsTests
         var (browser, _, _, _) = await Report();
         await browser.Submit("btn_show_employee_wise_reoprt", ("hf_empID", ""));
         Assert.Equal("Please Select employee.", browser.Text("lbl_msg"));
-        await SelectEmployee(browser, "E" + tag);
+        await browser.ClickInRow("E" + tag, "lnk_mainstage");
         await browser.Submit("btn_show_employee_wise_reoprt", ("txt_from_date", "01/01/2001"), ("txt_to_date", "31/01/2001"));
         Assert.Equal("No Data Found.", browser.Text("lbl_msg"));
     }

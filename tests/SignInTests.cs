@@ -30,9 +30,7 @@ public class SignInTests
         await browser.Open("html/ForgotPassword.aspx");
         await browser.Submit("txtSubmit", ("txtEmail", Browser.Employee));
         Assert.Equal("Your password has been send to your email id.", browser.Text("Label1"));
-        string mailLog = Environment.GetEnvironmentVariable("MAIL_LOG");
-        for (int i = 0; i < 20 && !File.ReadAllText(mailLog).Contains("employee123"); i++) await Task.Delay(250);
-        Assert.Contains("employee123", File.ReadAllText(mailLog));
+        Assert.NotNull(await Browser.Mail("To: employee@company.example", "employee123"));
 
         await browser.Submit("txtSubmit", ("txtEmail", "nobody@company.example"));
         Assert.Equal("Enter Valid email id.", browser.Text("lbl_pass_msg"));
