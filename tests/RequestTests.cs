@@ -24,9 +24,15 @@ public class RequestTests
     [Fact]
     public async Task A_date_request_sent_and_approved_moves_the_pdc_and_the_extended_days()
     {
-        var (tag, m1, s1, _) = Stages();
+        var (tag, m1, s1, s2) = Stages();
         var employee = await Browser.SignIn(Browser.Employee, Browser.EmployeePassword);
-        await employee.Open($"html/Send_request1.aspx?m_s={m1}&ss={s1}");
+        await employee.Open("html/Send_request1.aspx");
+        Assert.Equal("/html/Dailyprogress_details.aspx", employee.Url.AbsolutePath);
+        Assert.Contains("sub=" + s1 + "\"", employee.Html);
+        Assert.DoesNotContain("sub=" + s2 + "\"", employee.Html);
+        string link = Regex.Match(employee.Row("sub=" + s1 + "\""), "href=\"([^\"]*)\">Request date change<").Groups[1].Value;
+        await employee.Open(new Uri(employee.Url, WebUtility.HtmlDecode(link)).ToString());
+        Assert.Equal($"?m_s={m1}&ss={s1}", employee.Url.Query);
         Assert.Equal("20-12-2030", employee.Value("txt_existing_comp_date"));
         await employee.Submit("btn_send_request", ("txt_proposed_completiondate", "25-12-2030"), ("txt_reason_desc", "Late steel " + tag));
         Assert.Contains("alert('Request Sent successfully..!!');", employee.Html);
