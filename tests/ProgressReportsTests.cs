@@ -57,15 +57,15 @@ public class ProgressReportsTests
     [Fact]
     public async Task Line_graph_draws_the_planned_and_the_work_progress_lines_of_the_chosen_project()
     {
-        int prid = Project(), first = Main(prid, 30, "current_date - 10");
-        Main(prid, 70, "current_date + 30");
-        Browser.Execute($"insert into Work_progress (Prid, Mainstage_ID, EID, progress_percentages, add_date, user_id) values ({prid}, {first}, 1, 60, current_date - 4, 1), ({prid}, {first}, 2, 40, current_date - 2, 1)");
+        int prid = Project(), first = Main(prid, 30, "current_date - 10"), second = Main(prid, 70, "current_date + 30");
+        Browser.Execute($"insert into Work_progress (Prid, Mainstage_ID, EID, progress_percentages, add_date, user_id) values ({prid}, {first}, 1, 50, current_date - 6, 1), " +
+            $"({prid}, {second}, 1, 60, current_date - 4, 1), ({prid}, {second}, 2, 40, current_date - 2, 1)");
         var browser = await Browser.SignIn(Browser.Director, Browser.DirectorPassword);
         await browser.Open("html/Line_graph.aspx");
         await browser.Select("DropDownList1", prid.ToString());
         string Series(string name) => Regex.Match(browser.Html, $"data-name=\"{name}\">(.*?)</div>", RegexOptions.Singleline).Groups[1].Value;
         Assert.Contains($"<li>{Day("current_date - 10")}: 30</li><li>{Day("current_date + 30")}: 100</li></ul>", Series("Series1"));
-        Assert.Contains($"<ul><li>{Day("current_date - 2")}: 30</li></ul>", Series("Series2"));
+        Assert.Contains($"<ul><li>{Day("current_date - 2")}: 100</li></ul>", Series("Series2"));
     }
 
     // A new employee: two tasks today (2:30, 1:15), one last month.

@@ -75,9 +75,9 @@ namespace ASP {
                                     break;
                                 }
                             }
+                            string addDate = row["add_date"].ToString();
+                            sub_stage_progress_date.Add(addDate);
                         }
-                        string addDate = row["add_date"].ToString();
-                        sub_stage_progress_date.Add(addDate);
                     }
                 }
                 chart_show_line_graph_popup.ChartAreas[0].AxisY.Maximum = 100d;
