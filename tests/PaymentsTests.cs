@@ -20,6 +20,15 @@ public class PaymentsTests
         return Id($"select Rowid from DebtorsMaster where Invoice_No='{no}'");
     }
 
+    // The balance the page shows for the invoice, its customer and then the invoice chosen.
+    static async Task<string> Balance(Browser b, int cid, int rowid)
+    {
+        await b.Open("html/payment.aspx");
+        await b.Select("ddlCrName", cid.ToString());
+        await b.Select("ddlpname", rowid.ToString());
+        return b.Value("txtpono");
+    }
+
     static string Select(Browser b, string id) => Regex.Match(b.Html, "<select [^>]*name=\"[^\"]*" + id + "\".*?</select>", RegexOptions.Singleline).Value;
 
     // Clicks the grid's link (lnkEdit, lnkDelete) in the row that shows text, paging the grid until that row is on the page.
@@ -83,7 +92,7 @@ public class PaymentsTests
     public async Task A_payment_updated_then_deleted_leaves_the_list_notifies_and_mails()
     {
         string name = Browser.Unique("Bank"), bank = Browser.Unique("Chq"), kept = Browser.Unique("Kept");
-        int rowid = Invoice(Customer(name), name, 5000, "2026-04-01");
+        int cid = Customer(name), rowid = Invoice(cid, name, 5000, "2026-04-01");
         Browser.Execute($"insert into Payment (Rowid, Received_Payment, Payment_Type, Bank_Detail, user_id) values ({rowid}, 1000, 'Cash', '{bank}', 1), ({rowid}, 300, 'Cash', '{kept}', 1)");
         int id = Id($"select Id from Payment where Bank_Detail='{bank}'");
         var employee = await Browser.SignIn(Browser.Employee, Browser.EmployeePassword);
@@ -93,6 +102,7 @@ public class PaymentsTests
         Assert.Matches("2500.00.*NEFT", employee.Row(name + "u").Replace("\n", ""));
         AssertNotified(id, 2, "1", "2");
         await AssertMailed("director@company.example", "Payment Updated", name + "u");
+        Assert.Equal("2,200.00", await Balance(employee, cid, rowid));
 
         var director = await Browser.SignIn(Browser.Director, Browser.DirectorPassword);
         await director.Open("html/payment.aspx");
@@ -103,6 +113,7 @@ public class PaymentsTests
         Assert.Equal("Y", Browser.Scalar($"select delestatus from Payment where Id={id}"));
         AssertNotified(id, 3, "2");
         await AssertMailed("", "Payment Deleted", name + "u");
+        Assert.Equal("4,700.00", await Balance(director, cid, rowid));
     }
 
     [Fact]

@@ -82,6 +82,19 @@ SELECT ps.substage_id, ps.user_id, ps.EMPid, p.PName, pm.Mainstage_name, ps.sub_
 FROM Project_Sub_stages ps INNER JOIN ProjectMain_stages pm ON pm.Mainstage_ID = ps.Mainstage_ID
   INNER JOIN Project_master p ON p.PrID = pm.prid LEFT JOIN EmployeeMaster e ON e.EID = ps.EMPid;
 
+-- an invoice's received total (the payment page's balance is Amount - Invoice_Advance_Received) is the sum of
+-- its payments not deleted, recomputed whenever a payment is added, updated or deleted
+CREATE OR REPLACE FUNCTION payment_received_total() RETURNS trigger LANGUAGE plpgsql AS $$
+BEGIN
+  UPDATE DebtorsMaster d SET Invoice_Advance_Received = (SELECT COALESCE(sum(p.Received_Payment), 0) FROM Payment p
+    WHERE p.Rowid = d.Rowid AND p.delestatus IS DISTINCT FROM 'Y')
+  WHERE d.Rowid IN (NEW.Rowid, OLD.Rowid);
+  RETURN NULL;
+END$$;
+CREATE OR REPLACE TRIGGER payment_received_total AFTER INSERT OR UPDATE OR DELETE ON Payment
+  FOR EACH ROW EXECUTE FUNCTION payment_received_total();
+
+-- a person's AdminSignin rowid is his EmployeeMaster EID (AddExpenses and ApproveLeaves read the sign-in row id as the EID)
 INSERT INTO EmployeeMaster (EID, ECode, EName, EUname, Designation, Type, email, Reporting_admin_eid, user_id) VALUES
   (1, 'E001', 'Director One', 'director@company.example', 'Director', 'A', 'director@company.example', NULL, 1),
   (2, 'E002', 'Employee One', 'employee@company.example', 'Engineer', 'E', 'employee@company.example', 1, 1)
@@ -108,8 +121,6 @@ GO
 CREATE PROCEDURE SpPayment AS
 INSERT INTO Payment (Rowid, Received_Payment, Payment_Type, Bank_Detail, user_id)
 VALUES (@Rowid, @Received_Payment, @Payment_Type, @Bank_Detail, (SELECT user_id FROM DebtorsMaster WHERE Rowid = @Rowid));
-UPDATE DebtorsMaster SET Invoice_Advance_Received = COALESCE(Invoice_Advance_Received, 0) + @Received_Payment
-WHERE Rowid = @Rowid;
 GO
 
 CREATE PROCEDURE SpPnamecode AS
