@@ -78,7 +78,7 @@ CREATE TABLE IF NOT EXISTS Enquiry_end_status_master (status_id serial PRIMARY K
 CREATE OR REPLACE VIEW Stage_days_remaining AS
 SELECT ps.substage_id, ps.user_id, ps.EMPid, p.PName, pm.Mainstage_name, ps.sub_stage_desc, e.EName,
   to_char(ps.start_date, 'DD-MM-YYYY') AS start_date, to_char(ps.PDC_date, 'DD-MM-YYYY') AS pdc_date,
-  (ps.PDC_date::date - current_date) AS totaldays, ps.PDC_date AS pdc
+  (ps.PDC_date::date - current_date) AS totaldays, ps.PDC_date AS pdc, ps.Mainstage_ID
 FROM Project_Sub_stages ps INNER JOIN ProjectMain_stages pm ON pm.Mainstage_ID = ps.Mainstage_ID
   INNER JOIN Project_master p ON p.PrID = pm.prid LEFT JOIN EmployeeMaster e ON e.EID = ps.EMPid;
 
