@@ -25,6 +25,9 @@ public class Browser
         return browser;
     }
 
+    // The same page in a browser without the session cookie, as when the session has expired.
+    public Browser WithoutSession() => new() { Html = Html, Url = Url };
+
     public async Task<string> Open(string path) => await Read(await client.GetAsync(path));
 
     // Clicks a submit button after setting fields (a check box: "on" ticks it, null clears it).
