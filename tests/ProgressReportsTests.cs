@@ -58,13 +58,14 @@ public class ProgressReportsTests
     public async Task Line_graph_draws_the_planned_and_the_work_progress_lines_of_the_chosen_project()
     {
         int prid = Project(), first = Main(prid, 30, "current_date - 10"), second = Main(prid, 70, "current_date + 30");
+        Sub(first, prid, "Late" + tag, 2, "current_date - 20", "current_date + 5");
         Browser.Execute($"insert into Work_progress (Prid, Mainstage_ID, EID, progress_percentages, add_date, user_id) values ({prid}, {first}, 1, 50, current_date - 6, 1), " +
             $"({prid}, {second}, 1, 60, current_date - 4, 1), ({prid}, {second}, 2, 40, current_date - 2, 1)");
         var browser = await Browser.SignIn(Browser.Director, Browser.DirectorPassword);
         await browser.Open("html/Line_graph.aspx");
         await browser.Select("DropDownList1", prid.ToString());
         string Series(string name) => Regex.Match(browser.Html, $"data-name=\"{name}\">(.*?)</div>", RegexOptions.Singleline).Groups[1].Value;
-        Assert.Contains($"<li>{Day("current_date - 10")}: 30</li><li>{Day("current_date + 30")}: 100</li></ul>", Series("Series1"));
+        Assert.Contains($"<li>{Day("current_date + 5")}: 30</li><li>{Day("current_date + 30")}: 100</li></ul>", Series("Series1"));
         Assert.Contains($"<ul><li>{Day("current_date - 2")}: 100</li></ul>", Series("Series2"));
     }
 
@@ -110,13 +111,18 @@ public class ProgressReportsTests
         await browser.ClickInRow("E" + tag, "lnk_mainstage");
         await browser.Submit("btn_show_employee_wise_reoprt", ("txt_from_date", "01/01/2001"), ("txt_to_date", "31/01/2001"));
         Assert.Equal("No Data Found.", browser.Text("lbl_msg"));
+        var expired = browser.WithoutSession();
+        await expired.Submit("btn_next");
+        Assert.Equal("/index.aspx", expired.Url.AbsolutePath);
     }
 
     [Fact]
     public async Task Report_page_method_answers_the_rows_with_the_day_total()
     {
         var (browser, eid, today, _) = await Report();
-        string json = await browser.PageMethod("html/EmployeewiesReport.aspx/bind_employee_reoprt", $"{{\"from_date\":\"{today}\",\"to_date\":\"{today}\",\"user_id\":\"1\",\"empid\":\"{eid}\"}}");
+        string args = $"{{\"from_date\":\"{today}\",\"to_date\":\"{today}\",\"user_id\":\"1\",\"empid\":\"{eid}\"}}";
+        string json = await browser.PageMethod("html/EmployeewiesReport.aspx/bind_employee_reoprt", args);
+        Assert.DoesNotContain("A" + tag, await new Browser().PageMethod("html/EmployeewiesReport.aspx/bind_employee_reoprt", args));
         Assert.Matches($"\"add_date\":\"{today}\",\"total_time\":\"03:45\"[^}}]*\"A{tag}\"", json);
         Assert.Matches($"\"add_date\":\"\",\"total_time\":\"03:45\"[^}}]*\"B{tag}\"", json);
     }

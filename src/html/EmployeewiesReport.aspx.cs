@@ -25,12 +25,12 @@ public partial class html_EmployeewiesReport : System.Web.UI.Page
         try
         {
 
+            if (Session["Admin"] == null || Session["User_id"] == null)
+            {
+                Response.Redirect("~/index.aspx");
+            }
             if (!IsPostBack)
             {
-                if (Session["Admin"] == null || Session["User_id"] == null)
-                {
-                    Response.Redirect("~/index.aspx");
-                }
                 if (Session["Admin"] != null && Session["EID"] != null)
                 {
                     Home_EMPID = Session["EID"].ToString();
@@ -318,6 +318,7 @@ public partial class html_EmployeewiesReport : System.Web.UI.Page
             hf_from_date.Value = today_date;
             hf_todate.Value = musterday;
             current_month_name = find_month(mont_No);
+            btn_next.Enabled = false;
         }
         else if (pre_next == "pre")
         {
@@ -647,7 +648,7 @@ public partial class html_EmployeewiesReport : System.Web.UI.Page
         }
         return details.ToArray();
     }
-    [WebMethod]
+    [WebMethod(EnableSession = true)]
     public static ReportDetails[] bind_employee_reoprt(string from_date, string to_date, string user_id, string empid)
     {
         SqlDataAdapter adt = new SqlDataAdapter();
@@ -655,6 +656,11 @@ public partial class html_EmployeewiesReport : System.Web.UI.Page
         List<ReportDetails> details = new List<ReportDetails> { };
         try
         {
+            if (HttpContext.Current.Session["Admin"] == null || HttpContext.Current.Session["User_id"] == null)
+            {
+                return details.ToArray();
+            }
+            user_id = HttpContext.Current.Session["User_id"].ToString();
             adt = new SqlDataAdapter("sp_select_employee_wise_reoprt", dbconnect.getConnection());
             adt.SelectCommand.CommandType = CommandType.StoredProcedure;
             adt.SelectCommand.Parameters.Add("@from_date", SqlDbType.VarChar).Value = from_date;

@@ -31,7 +31,9 @@ namespace ASP {
         public void line_graph_dattes(string project_id) {
             try {
                 dt = new DataTable();
-                dt = dbconnect.getData("select distinct pms.Mainstage_ID, pms.per_days_percentages as percenatges, convert(char(10),pss.PDC_date,105)  as DateValue from ProjectMain_stages pms inner join Project_Sub_stages pss on pms.Mainstage_ID=pss.Mainstage_ID  where pms.prid=" + project_id);
+                adt = new SqlDataAdapter("select pms.Mainstage_ID, pms.per_days_percentages as percenatges, convert(char(10),max(pss.PDC_date),105)  as DateValue from ProjectMain_stages pms inner join Project_Sub_stages pss on pms.Mainstage_ID=pss.Mainstage_ID  where pms.prid=@prid group by pms.Mainstage_ID, pms.per_days_percentages order by pms.Mainstage_ID", con);
+                adt.SelectCommand.Parameters.Add("@prid", SqlDbType.Int).Value = project_id;
+                adt.Fill(dt);
                 double cumulativePercentage = 0d;
                 string currentMainstageId = "";
                 percentages_main_id = new Hashtable();
@@ -58,9 +60,11 @@ namespace ASP {
                     }
                 }
 
-                string progressQuery = "select Mainstage_ID,sum(progress_percentages) as progress_percentages, convert(char(10),MAX (add_date),105)  as add_date from Work_progress where Prid=" + project_id + " group by Mainstage_ID";
+                string progressQuery = "select Mainstage_ID,sum(progress_percentages) as progress_percentages, convert(char(10),MAX (add_date),105)  as add_date from Work_progress where Prid=@prid group by Mainstage_ID";
                 dt = new DataTable();
-                dt = dbconnect.getData(progressQuery);
+                adt = new SqlDataAdapter(progressQuery, con);
+                adt.SelectCommand.Parameters.Add("@prid", SqlDbType.Int).Value = project_id;
+                adt.Fill(dt);
                 double progress = 0d;
                 int mainstageId = 0;
                 if (dt.Rows.Count > 0) {
