@@ -58,6 +58,9 @@ public class RequestTests
         var (tag, m1, _, s2) = Stages();
         Browser.Execute("insert into request_data_for_date (main_stage_id, sub_stage_id, manager_id, sub_stage_emp_id, exist_comp_date, proposed_comp_date, reason, request_date, user_id)"
             + $" values ({m1}, {s2}, 1, 1, '10-12-2030', '15-01-2031', 'Need more time {tag}', '01-12-2030', 1)");
+        int task = Id("Project_sub_sub_stage", "substage_id, sub_Sub_stage_desc", $"{s2}, 'Valves'", "subsubstage_id");
+        Browser.Execute("insert into request_data_for_date_sub_sub_stage (main_stage_id, sub_stage_id, sub_sub_stage_emp_id, sub_stage_emp_id, exist_comp_date, proposed_comp_date, reason, user_id)"
+            + $" values ({m1}, {s2}, {task}, 1, '05-12-2030', '20-12-2030', 'Valves late {tag}', 1)");
         var director = await Browser.SignIn(Browser.Director, Browser.DirectorPassword);
         await director.Open("html/Request_Approval.aspx");
         Assert.DoesNotContain("txt_reason\"", director.Html);
@@ -67,14 +70,22 @@ public class RequestTests
         var request = Browser.Query($"select status, not_approved_status, not_approved_reason from request_data_for_date where sub_stage_id={s2}").Rows[0];
         Assert.Equal(new object[] { 0, 1, "Refused " + tag }, request.ItemArray);
         Assert.Equal(new DateTime(2030, 12, 10), Browser.Scalar($"select PDC_date from Project_Sub_stages where substage_id={s2}"));
+
+        await director.ClickInRow("Valves late " + tag, "NotApprove");
+        await director.Submit("btn_submit_reason", ("txt_reason", "Not now " + tag));
+        Assert.DoesNotContain("Valves late " + tag, director.Html);
+        Assert.Equal(new object[] { 1, "Not now " + tag }, Browser.Query($"select not_approved_status, not_approved_reason from request_data_for_date_sub_sub_stage where sub_stage_id={s2}").Rows[0].ItemArray);
+        Assert.Equal("Refused " + tag, Browser.Scalar($"select not_approved_reason from request_data_for_date where sub_stage_id={s2}"));
     }
 
     [Fact]
     public async Task A_percentage_request_sent_and_approved_scales_the_progress_rows()
     {
         var (tag, m1, s1, s2) = Stages();
-        foreach (var (sub, percentage) in new[] { (s1, 40), (s1, 30), (s2, 50) })
-            Id("Work_progress", "Mainstage_ID, substage_id, subsubstage_id, EID, progress_desc, progress_percentages", $"{m1}, {sub}, 0, 2, 'Work {tag}', {percentage}", "work_progress_id");
+        int task = Id("Project_sub_sub_stage", "substage_id, sub_Sub_stage_desc", $"{s2}, 'Valves'", "subsubstage_id");
+        foreach (var (sub, t, percentage) in new[] { (s1, 0, 40), (s1, 0, 30), (s2, 0, 50), (s2, task, 20) })
+            Id("Work_progress", "Mainstage_ID, substage_id, subsubstage_id, EID, progress_desc, progress_percentages", $"{m1}, {sub}, {t}, 2, 'Work {tag}', {percentage}", "work_progress_id");
+        Id("request_for_percentages_change", "sub_stage_id, task_id, total_per, reason_for_delay", $"{s2}, {task}, 50, 'Valves redone {tag}'", "req_per_id");
         var employee = await Browser.SignIn(Browser.Employee, Browser.EmployeePassword);
         await employee.Open($"html/Send_request1.aspx?sub={s1}");
         await employee.Submit("btn_send_request_percentages", ("txt_percentages", "10"), ("txt_reason_forpercentages", "Rework " + tag));
@@ -84,7 +95,11 @@ public class RequestTests
         await director.Open("html/Request_Approval.aspx");
         await director.ClickInRow("Rework " + tag, "Approve1");
         Assert.Contains("alert('Your Request approved successfully..!!');", director.Html);
-        Assert.Equal(new[] { 27m, 36m, 50m }, Browser.Query($"select progress_percentages from Work_progress where progress_desc='Work {tag}' order by 1").Rows.Cast<System.Data.DataRow>().Select(r => (decimal)r[0]));
+        decimal[] Progress() => Browser.Query($"select progress_percentages from Work_progress where progress_desc='Work {tag}' order by 1").Rows.Cast<System.Data.DataRow>().Select(r => (decimal)r[0]).ToArray();
+        Assert.Equal(new[] { 20m, 27m, 36m, 50m }, Progress());
         Assert.Equal(1, Browser.Scalar($"select status from request_for_percentages_change where sub_stage_id={s1}"));
+
+        await director.Submit("Button1", (director.NameInRow("Valves redone " + tag, "chk_approval_request1"), "on"));
+        Assert.Equal(new[] { 10m, 27m, 36m, 50m }, Progress());
     }
 }

@@ -34,6 +34,7 @@
                 <asp:TemplateField HeaderText="Proposed date"><ItemTemplate><asp:Label ID="lbl_sub_sub_stagesub_stage_proposed_date" runat="server" Text='<%# Eval("proposed_comp_date") %>' /></ItemTemplate></asp:TemplateField>
                 <asp:BoundField DataField="reason" HeaderText="Reason" />
                 <asp:ButtonField CommandName="Approve" Text="Approve" />
+                <asp:ButtonField CommandName="NotApprove" Text="Not approve" />
             </Columns>
         </asp:GridView>
         <asp:Button ID="btn_sub_sub_stage" runat="server" Text="Approve ticked" OnClick="btn_sub_sub_stage_Click" />
@@ -57,6 +58,7 @@
     </asp:Panel>
     <asp:HiddenField ID="hf_row_id" runat="server" />
     <asp:HiddenField ID="hf_per_id" runat="server" />
+    <asp:HiddenField ID="hf_sub_sub_stage_row" runat="server" />
     <asp:Button ID="btn_date_popup" runat="server" style="display:none" />
     <ajaxToolkit:ModalPopupExtender ID="popup_for_date_approval" runat="server" TargetControlID="btn_date_popup" PopupControlID="pnl_date_reason" />
     <asp:Panel ID="pnl_date_reason" runat="server">

@@ -24,7 +24,7 @@ public partial class html_Request_Approval : System.Web.UI.Page
         try
         {
 
-            if (Session["Admin"] == null && Session["User_id"] == null || Session["EID"] == null)
+            if (Session["Admin"] == null || Session["User_id"] == null || Session["EID"] == null)
             {
                 Response.Redirect("~/index.aspx");
             }
@@ -263,10 +263,11 @@ public partial class html_Request_Approval : System.Web.UI.Page
 
                     string sub_stage_id = ((Label)row.Cells[0].FindControl("lbl_substage_id1")).Text;
                     string sub_percentages = ((Label)row.Cells[0].FindControl("lbl_sub_stagepercentages")).Text;
+                    string task_id = ((Label)row.Cells[0].FindControl("lbl_task_id")).Text;
 
 
                     string strq = "select work_progress_id, (convert (decimal(10,2), progress_percentages-(progress_percentages/100*(select (total_per) from request_for_percentages_change where req_per_id=" + req_id + ")))) as percentages" +
-                        "  from Work_progress  where  substage_id=" + sub_stage_id;
+                        "  from Work_progress  where  " + (task_id == "0" || task_id == "" ? "substage_id=" + sub_stage_id : "subsubstage_id=" + task_id);
 
 
 
@@ -356,12 +357,13 @@ public partial class html_Request_Approval : System.Web.UI.Page
             int row_req_id;
             if (int.TryParse(hf_row_id.Value, out row_req_id))
             {
-                string quer = "Update  request_data_for_date set  not_approved_status=1 ,not_approved_reason='" + txt_reason.Text.Replace("'", "''") + "' where req_id=" + row_req_id;
+                string quer = "Update  " + (hf_sub_sub_stage_row.Value == "1" ? "request_data_for_date_sub_sub_stage" : "request_data_for_date") + " set  not_approved_status=1 ,not_approved_reason='" + txt_reason.Text.Replace("'", "''") + "' where req_id=" + row_req_id;
 
                 dbconnect.ExecuteNonQuery(quer);
             }
 
             bind_gridview_request();
+            bind_gridview_sub_sub_stage_request();
 
         }
         catch (Exception ee)
@@ -483,6 +485,7 @@ public partial class html_Request_Approval : System.Web.UI.Page
 
                 Label lblreqid = (Label)gv_show_request_data.Rows[row_index].FindControl("lbl_req_id");
                 hf_row_id.Value = lblreqid.Text;
+                hf_sub_sub_stage_row.Value = "";
                 ModalPopupEx_per_approval.Hide();
                 popup_for_date_approval.Show();
 
@@ -787,10 +790,11 @@ public partial class html_Request_Approval : System.Web.UI.Page
             {
                 int row_index = Convert.ToInt32(e.CommandArgument);
 
-                GridViewRow var = gv_show_request_data.Rows[row_index];
+                GridViewRow var = gv_sub_sub_stage.Rows[row_index];
 
-                Label lblreqid = (Label)gv_show_request_data.Rows[row_index].FindControl("lbl_req_id");
+                Label lblreqid = (Label)gv_sub_sub_stage.Rows[row_index].FindControl("lbl_sub_sub_stage_req_id");
                 hf_row_id.Value = lblreqid.Text;
+                hf_sub_sub_stage_row.Value = "1";
                 ModalPopupEx_per_approval.Hide();
                 popup_for_date_approval.Show();
 
@@ -959,7 +963,7 @@ public partial class html_Request_Approval : System.Web.UI.Page
             {
                 gv_sub_sub_stage.Visible = false;
 
-                div_sub_sub_stage.Visible = true;
+                div_sub_sub_stage.Visible = false;
 
             }
         }

@@ -9,6 +9,7 @@ public partial class html_Request_Approval
     protected global::System.Web.UI.WebControls.GridView gv_percentages_approval;
     protected global::System.Web.UI.WebControls.HiddenField hf_row_id;
     protected global::System.Web.UI.WebControls.HiddenField hf_per_id;
+    protected global::System.Web.UI.WebControls.HiddenField hf_sub_sub_stage_row;
     protected global::System.Web.UI.WebControls.TextBox txt_reason;
     protected global::System.Web.UI.WebControls.TextBox txt_per_not_ap_reason;
     protected global::AjaxControlToolkit.ModalPopupExtender popup_for_date_approval;
