@@ -39,7 +39,7 @@ public partial class html_Send_request1 : System.Web.UI.Page
     int User_id, sub_stage_id, main_stage_id;
     protected void Page_Load(object sender, EventArgs e)
     {
-        if (Session["Admin"] == null && Session["User_id"] == null)
+        if (Session["Admin"] == null || Session["User_id"] == null)
         {
             Response.Redirect("~/index.aspx");
         }
@@ -122,9 +122,10 @@ public partial class html_Send_request1 : System.Web.UI.Page
 
             cmd.Connection.Open();
             int isSaved = cmd.ExecuteNonQuery();
+            cmd.Connection.Close();
             if (isSaved > 0)
             {
-                System.Web.UI.ScriptManager.RegisterClientScriptBlock(this.Page, this.GetType(), "MyScript", "alert('Request Sent successfully..!!');", true); cmd.Connection.Close();
+                System.Web.UI.ScriptManager.RegisterClientScriptBlock(this.Page, this.GetType(), "MyScript", "alert('Request Sent successfully..!!');", true);
                 clear();
             }
         }
@@ -155,9 +156,9 @@ public partial class html_Send_request1 : System.Web.UI.Page
             cmd.Parameters.Add("@request_date", System.Data.SqlDbType.VarChar).Value = DateTime.Now.ToString("dd-MM-yyyy");
             cmd.Connection.Open();
             int RowAffected = cmd.ExecuteNonQuery();
+            cmd.Connection.Close();
             if (RowAffected > 0)
             {
-                cmd.Connection.Close();
                 lbl_msg_percentages.Text = "Your request sent successfully.";
                 txt_percentages.Text = "";
                 txt_reason_forpercentages.Text = "";
@@ -168,9 +169,11 @@ public partial class html_Send_request1 : System.Web.UI.Page
             }
 
         }
-        catch (Exception)
+        catch (Exception ex)
         {
             con.Close();
+            lbl_msg_percentages.Text = "Your request not submitted.";
+            ErrorLog.write(ex);
         }
     }
 }
