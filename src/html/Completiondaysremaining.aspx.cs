@@ -11,7 +11,7 @@ using System.Data.SqlClient;
     {
         protected void Page_Load(object sender, EventArgs e)
         {
-            if (Session["Admin"] == null && Session["User_id"] == null)
+            if (Session["Admin"] == null || Session["User_id"] == null)
             {
                 Response.Redirect("~/index.aspx");
             }

@@ -5,7 +5,7 @@ public partial class html_Dailyprogress_details : System.Web.UI.Page
 {
     protected void Page_Load(object sender, EventArgs e)
     {
-        if (Session["Admin"] == null && Session["User_id"] == null)
+        if (Session["Admin"] == null || Session["User_id"] == null)
         {
             Response.Redirect("~/index.aspx");
         }

@@ -19,7 +19,7 @@ using System.Data.SqlClient;
         {
             if (!IsPostBack)
             {
-                if (Session["Admin"] == null && Session["User_id"] == null || Session["EID"] == null)
+                if (Session["Admin"] == null || Session["User_id"] == null || Session["EID"] == null)
                 {
                     Response.Redirect("~/index.aspx");
                 }

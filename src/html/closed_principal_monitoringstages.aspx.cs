@@ -16,12 +16,12 @@ public partial class html_closed_principal_monitoringstages : System.Web.UI.Page
     {
         try
         {
+            if (Session["Admin"] == null || Session["User_id"] == null)
+            {
+                Response.Redirect("~/index.aspx");
+            }
             if (!IsPostBack)
             {
-                if (Session["Admin"] == null && Session["User_id"] == null)
-                {
-                    Response.Redirect("~/index.aspx");
-                }
                 user_id = int.Parse(Session["User_id"].ToString());
                 BindPrincipal();
 
@@ -77,10 +77,15 @@ public partial class html_closed_principal_monitoringstages : System.Web.UI.Page
             }
         }
 
-    [System.Web.Services.WebMethod]
+    [System.Web.Services.WebMethod(EnableSession = true)]
     public static string bind_principal_colunm(string user_id,string Prince_id)
     {
         DataSet ds = new DataSet();
+        if (HttpContext.Current.Session["Admin"] == null || HttpContext.Current.Session["User_id"] == null)
+        {
+            return ds.GetXml();
+        }
+        user_id = HttpContext.Current.Session["User_id"].ToString();
         SqlDataAdapter adp = new SqlDataAdapter();
         DataTable dt = new DataTable();
         adp = new SqlDataAdapter("sp_select_principal", dbconnect.getConnection());
