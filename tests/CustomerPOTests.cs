@@ -38,6 +38,9 @@ public class CustomerPOTests
         var browser = await Open(AddPO);
         await browser.Submit("btnshow");
         Assert.Equal("No records found!!", browser.Text("lbl_no_search"));
+        var expired = browser.WithoutSession();
+        await expired.Submit("btnshow", ("ddl_PrincipalName", b));
+        Assert.EndsWith("/index.aspx", expired.Url.AbsolutePath);
         await browser.Submit("btnSubmit", ("ddl_PrincipalName", a), ("ddlCrName", customer), ("txtcustpo", poA), ("txtdatecust", "12/05/2026"));
         Assert.Equal("Record inserted successfully", browser.Text("lblInsert"));
 
@@ -70,13 +73,18 @@ public class CustomerPOTests
     [Fact]
     public async Task A_closed_PO_moves_from_the_pending_list_to_the_closed_list()
     {
-        string principal = Principal(23), po = Browser.Unique("PO"), reason = Browser.Unique("Lost");
+        string principal = Principal(23), empty = Principal(), po = Browser.Unique("PO"), reason = Browser.Unique("Lost");
         PO(principal, po);
         string reasonId = Browser.Scalar($"insert into Enquiry_end_status_master (status_desc, status_value, user_id) values ('{reason}', 5, 1) returning status_id").ToString();
         var browser = await Open(Pending);
         Assert.Equal(DateTime.Now.ToString("MMMM yyyy", CultureInfo.InvariantCulture), browser.Text("lblCurrentMonth"));
         await browser.Select("ddlType", principal);
         Assert.Contains("Drawn " + po, browser.Html);
+        await browser.Select("ddlType", empty);
+        Assert.DoesNotContain("Drawn " + po, browser.Html);
+        var expired = browser.WithoutSession();
+        await expired.Select("ddlType", principal);
+        Assert.EndsWith("/index.aspx", expired.Url.AbsolutePath);
 
         await browser.Open(AddPO);
         await browser.Submit("btnshow", ("ddl_PrincipalName", principal));
@@ -93,6 +101,24 @@ public class CustomerPOTests
         await browser.Select("ddl_PrincipalName", principal);
         Assert.Equal("1record found!!!!", browser.Text("lbl_no_search"));
         Assert.Equal("Drawings EC", StageColumns(browser));
+    }
+
+    [Fact]
+    public async Task An_employee_of_designation_E_sees_the_open_POs_of_the_principal()
+    {
+        const string email = "executive@company.example";
+        if (Convert.ToInt32(Browser.Scalar($"select count(*) from AdminSignin where Username='{email}'")) == 0)
+            Browser.Execute($"insert into tb_admin_user (user_id, Company_email_id, password) values (1, '{email}', 'pw'); insert into AdminSignin (Username, user_id) values ('{email}', 1); "
+                + $"insert into EmployeeMaster (EName, EUname, Designation, Type, user_id) values ('Executive', '{email}', 'E', 'E', 1)");
+        string principal = Principal(23), po = Browser.Unique("PO");
+        PO(principal, po);
+        var browser = await Browser.SignIn(email, "pw");
+        await browser.Open(AddPO);
+        await browser.Submit("btnshow", ("ddl_PrincipalName", principal));
+        Assert.Contains("Drawn " + po, browser.Html);
+        await browser.Open(Pending);
+        await browser.Select("ddlType", principal);
+        Assert.Contains("Drawn " + po, browser.Html);
     }
 
     [Fact]

@@ -20,13 +20,12 @@ public partial class html_AddCustomerPODetails : System.Web.UI.Page
 
     protected void Page_Load(object sender, EventArgs e)
     {
+        if (Session["Admin"] == null || Session["User_id"] == null)
+        {
+            Response.Redirect("~/index.aspx");
+        }
         if (!IsPostBack)
         {
-            if (Session["Admin"] == null && Session["User_id"] == null)
-            {
-                Response.Redirect("~/index.aspx");
-            }
-
             user_id = Convert.ToInt32(Session["User_id"].ToString());
             bindcust();
             hf_user_id.Value = user_id.ToString();
@@ -192,6 +191,8 @@ public partial class html_AddCustomerPODetails : System.Web.UI.Page
         }
         catch (Exception Ex)
         {
+            cn.Close();
+            lblInsert.Text = "Record not saved";
             ErrorLog.write(Ex);
         }
     }
@@ -232,7 +233,7 @@ public partial class html_AddCustomerPODetails : System.Web.UI.Page
                 if (Type == "E" || Type=="VA")
                 {
                     string str = "";
-                    dt = dbconnect.getData("select p.Principal_Name,c.CName as CrName, (SELECT [dbo].[ufsFormat] (ac.Date, 'dd Mmm yyyy')) as showdate ,ac.* from  Add_Customer_PO_Details ac inner join principal_Master p on p.Prince_id=ac.prince_id inner join ClientMaster c on c.CID=ac.Cust_id  where ac.user_id=" + user_id + " and ac.prince_id=" + Convert.ToInt32(ddl_PrincipalName.SelectedValue) + " and c.CrCity in(" + str + ")  and  Status is NULL");
+                    dt = dbconnect.getData("select p.Principal_Name,c.CName as CrName, (SELECT [dbo].[ufsFormat] (ac.Date, 'dd Mmm yyyy')) as showdate ,ac.* from  Add_Customer_PO_Details ac inner join principal_Master p on p.Prince_id=ac.prince_id inner join ClientMaster c on c.CID=ac.Cust_id  where ac.user_id=" + user_id + " and ac.prince_id=" + Convert.ToInt32(ddl_PrincipalName.SelectedValue) + (str == "" ? "" : " and c.CrCity in(" + str + ")") + "  and  Status is NULL");
                 }
                 else
                 {

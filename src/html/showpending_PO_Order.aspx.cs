@@ -25,13 +25,12 @@ public partial class html_showpending_PO_Order :  System.Web.UI.Page
     
     protected void Page_Load(object sender, EventArgs e)
     {
+        if (Session["Admin"] == null || Session["User_id"] == null)
+        {
+            Response.Redirect("~/index.aspx");
+        }
         if (!IsPostBack)
         {
-            if (Session["Admin"] == null && Session["User_id"] == null)
-            {
-                Response.Redirect("~/index.aspx");
-            }
-            
                 user_id = int.Parse(Session["User_id"].ToString());
                 to_date = DateTime.Now.ToString("dd-MM-yyyy"); //dd-MM-yyyy
                 month22 = System.Convert.ToString(DateTime.Now.Month);
@@ -103,7 +102,7 @@ public partial class html_showpending_PO_Order :  System.Web.UI.Page
              {
                  string arr_city = "";
 
-                 dt = dbconnect.getData("select p.Principal_Name,c.CName as CrName,(SELECT [dbo].[ufsFormat] (ac.Date, 'dd Mmm yyyy')) as showdate ,ac.* from  Add_Customer_PO_Details ac inner join principal_Master p on p.Prince_id=ac.prince_id inner join ClientMaster c on c.CID=ac.Cust_id  where ac.user_id=" + user_id + " and ac.prince_id=" + int.Parse(ddlType.SelectedValue) + " and c.CrCity in(" + arr_city + ") and Status is NULL");
+                 dt = dbconnect.getData("select p.Principal_Name,c.CName as CrName,(SELECT [dbo].[ufsFormat] (ac.Date, 'dd Mmm yyyy')) as showdate ,ac.* from  Add_Customer_PO_Details ac inner join principal_Master p on p.Prince_id=ac.prince_id inner join ClientMaster c on c.CID=ac.Cust_id  where ac.user_id=" + user_id + " and ac.prince_id=" + int.Parse(ddlType.SelectedValue) + (arr_city == "" ? "" : " and c.CrCity in(" + arr_city + ")") + " and Status is NULL");
                
              }
              else
@@ -326,6 +325,10 @@ public partial class html_showpending_PO_Order :  System.Web.UI.Page
                  }
                  BindGrid2();
                  Panel2.Visible = true;
+             }
+             else
+             {
+                 BindGrid2();
              }
          }
          catch (Exception ex)
