@@ -159,8 +159,15 @@ public partial class html_PName_codes : System.Web.UI.Page
         cmd.CommandType = CommandType.Text;
         cmd.Connection = cn;
         cn.Open();
-        sda.SelectCommand = cmd;
-        sda.Fill(dt);
+        try
+        {
+            sda.SelectCommand = cmd;
+            sda.Fill(dt);
+        }
+        finally
+        {
+            cn.Close();
+        }
         return dt;
     }
 }
