@@ -57,7 +57,7 @@ public class PaymentsTests
         string name = Browser.Unique("Pay");
         int cid = Customer(name);
         int rowid = Invoice(cid, name + "-1", 10000, "2026-03-05");
-        Invoice(cid, name + "-2", 500, "2026-03-06");
+        int other = Invoice(cid, name + "-2", 500, "2026-03-06");
         Invoice(Customer(name + "b"), name + "-3", 700, "2026-03-07");
         var b = await Browser.SignIn(Browser.Employee, Browser.EmployeePassword);
         await b.Open("html/payment.aspx");
@@ -67,9 +67,15 @@ public class PaymentsTests
         await b.Select("ddlpname", rowid.ToString());
         Assert.Equal("05 Mar 2026", b.Value("txtDate"));
         Assert.Equal("10,000.00", b.Value("txtpono"));
+        var expired = b.WithoutSession();
+        await expired.Submit("btnSubmit", ("txtAmount", "4000"), ("TextBox1", name));
+        Assert.EndsWith("/index.aspx", expired.Url.AbsolutePath);
 
         await b.Submit("btnSubmit", ("txtAmount", "4000"), ("ddl_payment_terms", "Cheque"), ("TextBox1", name));
         Assert.Equal("Record inserted successfully", b.Text("lblInsert"));
+        await b.Submit("btnSubmit", ("txtAmount", "four thousand"), ("TextBox1", name));
+        Assert.Equal("Record not saved", b.Text("lblInsert"));
+        Assert.Equal(1, Id($"select count(*) from Payment where Bank_Detail='{name}'"));
         AssertNotified(Id($"select Id from Payment where Bank_Detail='{name}'"), 1, "1", "2");
         await b.Select("ddlpname", "-Select-");
         await b.Select("ddlpname", rowid.ToString());
@@ -86,6 +92,8 @@ public class PaymentsTests
         await b.Select("ddlCrName", cid.ToString());
         Assert.DoesNotContain(name + "-1", Select(b, "ddlpname"));
         Assert.Contains(name + "-2", Select(b, "ddlpname"));
+        await b.Select("ddlpname", other.ToString());
+        Assert.DoesNotContain("disabled", Regex.Match(b.Html, "<input [^>]*btnSubmit[^>]*>").Value);
     }
 
     [Fact]
@@ -98,6 +106,8 @@ public class PaymentsTests
         var employee = await Browser.SignIn(Browser.Employee, Browser.EmployeePassword);
         await employee.Open("html/payment.aspx");
         await ClickInRow(employee, bank, "lnkEdit");
+        await employee.Click("lnkUpdate", 0, ("ReceiveP", "two thousand"));
+        Assert.Equal("Record not saved", employee.Text("lbl_delete_msg"));
         await employee.Click("lnkUpdate", 0, ("ReceiveP", "2500"), ("PType", "NEFT"), ("bank", name + "u"));
         Assert.Matches("2500.00.*NEFT", employee.Row(name + "u").Replace("\n", ""));
         AssertNotified(id, 2, "1", "2");
@@ -135,9 +145,17 @@ public class PaymentsTests
         Assert.Equal("12 records found.", b.Text("lbl_delete_msg"));
         Assert.Contains("13 May 2026", b.Html);
         Assert.DoesNotContain(name + "-12<", b.Html);
+        var expired = b.WithoutSession();
+        await expired.Click("GridView3", 0);
+        Assert.EndsWith("/index.aspx", expired.Url.AbsolutePath);
         await b.Click("GridView3", 0);
         Assert.Equal("12 records found.", b.Text("lbl_delete_msg"));
         Assert.Contains(name + "-1<", b.Html);
         Assert.Contains("02 May 2026", b.Html);
+
+        Browser.Execute($"insert into Payment (Rowid, Received_Payment, Bank_Detail) select Rowid, 50, '{name}' from DebtorsMaster where Invoice_No='{name}-12'");
+        await b.Open("html/payment.aspx");
+        await b.ClickInRow(name, "lnkDelete");
+        Assert.Equal("", b.Row(name));
     }
 }

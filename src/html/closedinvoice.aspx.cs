@@ -52,15 +52,13 @@ public partial class html_closedinvoice : System.Web.UI.Page
     {
         try
         {
-
-        if (!IsPostBack)
-        {
-          
-            if (Session["Admin"] == null && Session["User_id"] == null)
+            if (Session["Admin"] == null || Session["User_id"] == null)
             {
                 Response.Redirect("~/index.aspx");
             }
-          
+
+        if (!IsPostBack)
+        {
 
             designation = dbconnect.ExecScal("select Designation from EmployeeMaster where EID=" + int.Parse(Session["EID"].ToString()) + "");
             

@@ -50,12 +50,12 @@ public partial class html_payment : System.Web.UI.Page
     {
         try
         {
+            if (Session["Admin"] == null || Session["User_id"] == null)
+            {
+                Response.Redirect("~/index.aspx");
+            }
             if (!IsPostBack)
             {
-                if (Session["Admin"] == null || Session["User_id"] == null)
-                {
-                    Response.Redirect("~/index.aspx");
-                }
                 user_id = Int32.Parse(Session["User_id"].ToString());
 
                 
@@ -156,6 +156,8 @@ public partial class html_payment : System.Web.UI.Page
                     {
                         btnSubmit.Enabled = false;
                     }
+                    else
+                        btnSubmit.Enabled = true;
                     if (txtpono.Text == "")
                     {
                         txtpono.Text = Add_Thousand.add_thousand(dt.Rows[0]["Amount"].ToString());
@@ -250,6 +252,7 @@ public partial class html_payment : System.Web.UI.Page
             }
             catch (Exception exe)
             {
+                lblInsert.Text = "Record not saved";
                 ErrorLog.write(exe);
             }
             finally
@@ -302,6 +305,8 @@ public partial class html_payment : System.Web.UI.Page
             else
             {
                 GridView2.Visible = true;
+                GridView2.DataSource = dt;
+                GridView2.DataBind();
             }
         }
         catch (Exception exe)
@@ -445,6 +450,7 @@ public partial class html_payment : System.Web.UI.Page
         }
         catch (Exception exe)
         {
+            lbl_delete_msg.Text = "Record not saved";
             ErrorLog.write(exe);
         }
     }
