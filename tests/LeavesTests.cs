@@ -13,6 +13,9 @@ public class LeavesTests
         Assert.Contains("20-12-2026 To 22-12-2026", browser.Row(multiple));
         Assert.DoesNotContain(" To ", browser.Row(single));
         int pending = int.Parse(browser.Text("lbl_count_records"));
+        var expired = browser.WithoutSession();
+        await expired.Submit("btnApprove", (expired.NameInRow(single, "chk_all"), "on"));
+        Assert.EndsWith("/index.aspx", expired.Url.AbsolutePath);
         string last = browser.Html.IndexOf(single) > browser.Html.IndexOf(multiple) ? "Approved successfully" : "Not Approved";
 
         await browser.Submit("btnApprove", (browser.NameInRow(single, "chk_all"), "on"), (browser.NameInRow(multiple, "chk_all_Not"), "on"));

@@ -35,4 +35,17 @@ public class SignInTests
         await browser.Submit("txtSubmit", ("txtEmail", "nobody@company.example"));
         Assert.Equal("Enter Valid email id.", browser.Text("lbl_pass_msg"));
     }
+
+    [Fact]
+    public async Task A_page_posted_back_after_the_session_expired_sends_the_visitor_to_the_sign_in()
+    {
+        var browser = await Browser.SignIn(Browser.Director, Browser.DirectorPassword);
+        foreach (var (page, button) in new[] { ("AssignAdvance", "btnShow"), ("AddExpenses", "btnShowRemaining"), ("ApproveExpenses", "btnShow") })
+        {
+            await browser.Open("Admin/" + page + ".aspx");
+            var expired = browser.WithoutSession();
+            await expired.Submit(button);
+            Assert.EndsWith("/index.aspx", expired.Url.AbsolutePath);
+        }
+    }
 }

@@ -34,15 +34,13 @@ public partial class Admin_AddExpenses : System.Web.UI.Page
         lblInsertSend.Text = ""; 
      
 
+        if (Session["Admin"] == null || Session["User_id"] == null || Session["RowId"] == null)
+        {
+            Response.Redirect("~/index.aspx");
+        }
+
         if (!IsPostBack)
         {
-
-
-            if (Session["Admin"] == null || Session["User_id"] == null || Session["RowId"] == null)
-            {
-                Response.Redirect("~/index.aspx");
-            }
-
             user_id = int.Parse(Session["User_id"].ToString());
 
             dt = dbconnect.getData("select eid,EName from EmployeeMaster where Eid='" + quote(Session["RowId"]) + "'" + " and user_id=" + user_id + "");

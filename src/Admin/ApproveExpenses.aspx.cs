@@ -32,13 +32,12 @@ public partial class Admin_ApproveExpenses : System.Web.UI.Page
     {
         lblInsertApprove.Text = "";
         lblremaining.Text = "";
+        if (Session["Admin"] == null || Session["User_id"] == null)
+        {
+            Response.Redirect("~/index.aspx");
+        }
         if (!IsPostBack)
         {
-            if (Session["Admin"] == null || Session["User_id"] == null)
-            {
-                Response.Redirect("~/index.aspx");
-            }
-
             user_id = Int32.Parse(Session["User_id"].ToString());
 
             DataTable dt5 = dbconnect.getData("select distinct(e.EName),a.EmpID from EmployeeMaster e,AddExpenses a  where e.EID=a.EmpID and SentFlag=1 and ApproveExpenses=0 and e.user_id=" + user_id);

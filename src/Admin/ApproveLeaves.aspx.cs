@@ -12,10 +12,10 @@ namespace ASP {
         private SqlConnection cn = new SqlConnection();
 
         protected void Page_Load(object sender, EventArgs e) {
+            if (Session["Admin"] == null || Session["User_id"] == null) {
+                Response.Redirect("~/index.aspx");
+            }
             if (!IsPostBack) {
-                if (Session["Admin"] == null || Session["User_id"] == null) {
-                    Response.Redirect("~/index.aspx");
-                }
                 user_id = int.Parse(Session["User_id"].ToString());
                 EID = dbconnect.ExecScal("select eid,EName from EmployeeMaster where  EID=" + Session["RowId"] + " and user_id=" + user_id);
                 bindgrid();

@@ -18,12 +18,12 @@ public partial class Admin_AssignAdvance : System.Web.UI.Page
         lblInsert.Text = "";
         lblPrevBal.Text = "";
         lblView.Text = "";
+        if (Session["Admin"] == null || Session["User_id"] == null)
+        {
+            Response.Redirect("~/index.aspx");
+        }
         if (!IsPostBack)
         {
-            if (Session["Admin"] == null || Session["User_id"] == null)
-            {
-                Response.Redirect("~/index.aspx");
-            }
             user_id = Int32.Parse(Session["User_id"].ToString());
             ddlEName.Items.Insert(0, new ListItem("-Select-"));
         }
