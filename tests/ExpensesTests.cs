@@ -30,8 +30,9 @@ public class ExpensesTests
     [Fact]
     public async Task Ticked_expenses_are_sent_and_nothing_ticked_is_refused()
     {
-        string sent = Browser.Unique("Hotel"), kept = Browser.Unique("Meals");
+        string sent = Browser.Unique("Hotel"), kept = Browser.Unique("Meals"), also = Browser.Unique("Taxi");
         Expense(2, sent, "75.40", 0);
+        Expense(2, also, "12.00", 0);
         Expense(2, kept, "20.05", 0);
         var browser = await Browser.SignIn(Browser.Employee, Browser.EmployeePassword);
         await browser.Open("Admin/AddExpenses.aspx");
@@ -39,12 +40,14 @@ public class ExpensesTests
         await browser.Submit("btnSendFinally");
         Assert.Equal("Please select Expenses to send", browser.Text("lblInsertSend"));
 
-        await browser.Submit("btnSendFinally", (browser.NameInRow(sent, "chk_all"), "on"));
+        await browser.Submit("btnSendFinally", (browser.NameInRow(sent, "chk_all"), "on"), (browser.NameInRow(also, "chk_all"), "on"));
         Assert.Equal("Sent successfully", browser.Text("lblInsertSend"));
         Assert.DoesNotContain(sent, browser.Html);
+        Assert.DoesNotContain(also, browser.Html);
         Assert.Contains(kept, browser.Html);
         await browser.Submit("btnShowSent");
         Assert.Contains("75.40", browser.Row(sent));
+        Assert.Contains("12.00", browser.Row(also));
     }
 
     [Fact]
@@ -74,10 +77,11 @@ public class ExpensesTests
     [Fact]
     public async Task Approving_ticked_expenses_updates_the_latest_advance()
     {
-        string name = Browser.Unique("Approve"), approved = Browser.Unique("Flight"), kept = Browser.Unique("Bus");
+        string name = Browser.Unique("Approve"), approved = Browser.Unique("Flight"), also = Browser.Unique("Train"), kept = Browser.Unique("Bus");
         int eid = NewEmployee(name);
         Browser.Execute($"insert into AssignAdvance (EmpID, AssignedDate, AssignAdvance, Sanctioned, Balance, user_id) values ({eid}, current_date, 5000.00, 250.50, 4749.50, 1)");
         Expense(eid, approved, "1234.56", 1);
+        Expense(eid, also, "10.00", 1);
         Expense(eid, kept, "100.10", 1);
         var browser = await Browser.SignIn(Browser.Director, Browser.DirectorPassword);
         await browser.Open("Admin/ApproveExpenses.aspx");
@@ -85,12 +89,13 @@ public class ExpensesTests
         await browser.Submit("btnApprove");
         Assert.Equal("Please select Expenses to Approve", browser.Text("lblInsertApprove"));
 
-        await browser.Submit("btnApprove", (browser.NameInRow(approved, "chk_all"), "on"));
+        await browser.Submit("btnApprove", (browser.NameInRow(approved, "chk_all"), "on"), (browser.NameInRow(also, "chk_all"), "on"));
         Assert.Equal("Approved successfully", browser.Text("lblInsertApprove"));
         Assert.DoesNotContain(approved, browser.Html);
+        Assert.DoesNotContain(also, browser.Html);
         Assert.Contains(kept, browser.Html);
         var advance = Browser.Query($"select TotalExpenses, Sanctioned, Balance, TillDate from AssignAdvance where EmpID={eid}").Rows[0];
-        Assert.Equal([1334.66m, 1485.06m, 3514.94m], new[] { advance[0], advance[1], advance[2] }.Cast<decimal>());
+        Assert.Equal([1344.66m, 1495.06m, 3504.94m], new[] { advance[0], advance[1], advance[2] }.Cast<decimal>());
         Assert.NotEqual(DBNull.Value, advance[3]);
     }
 }

@@ -242,11 +242,10 @@ public partial class Admin_AddExpenses : System.Web.UI.Page
                     dbconnect.ExecuteNonQuery("update AddExpenses set SentFlag=1 where Rowid='" + quote(rowid) + "' and user_id=" + user_id + "");
                     
                     lblInsertSend.Text = "Sent successfully";
-
-                    show_remaininng_expenses();
                 }
               
             }
+            show_remaininng_expenses();
 
             if (rowid == "")
             {

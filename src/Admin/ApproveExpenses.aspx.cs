@@ -125,10 +125,9 @@ public partial class Admin_ApproveExpenses : System.Web.UI.Page
                         FinalTotal += Convert.ToDouble(getTotal);
                        
                     }
-                        bindgrid(Rowid, EID);
-                        
                 }
             }
+            bindgrid(Rowid, EID);
            
                 #region AssignAdvance
             if (getRowid == "")
