@@ -174,6 +174,7 @@ public partial class Admin_AddExpenses : System.Web.UI.Page
             catch (System.Exception ex)
             {
                 ErrorLog.write(ex);
+                lblInsert.Text = "Record not inserted";
             }
             finally
             {
@@ -184,6 +185,7 @@ public partial class Admin_AddExpenses : System.Web.UI.Page
         catch (Exception ex)
         {
             ErrorLog.write(ex);
+            lblInsert.Text = "Record not inserted";
         }
     }
     void clear()

@@ -82,6 +82,7 @@ public partial class Admin_AssignAdvance : System.Web.UI.Page
             catch (Exception exe)
             {
                 ErrorLog.write(exe);
+                lblInsert.Text = "Record not inserted";
             }
             finally
             {
@@ -92,6 +93,7 @@ public partial class Admin_AssignAdvance : System.Web.UI.Page
         catch (Exception exe)
         {
             ErrorLog.write(exe);
+            lblInsert.Text = "Record not inserted";
         }
          
             
@@ -118,6 +120,8 @@ public partial class Admin_AssignAdvance : System.Web.UI.Page
                 }
                 else
                 {
+                    GridView1.DataSource = null;
+                    GridView1.DataBind();
                     lblView.Text = "No search found for this Employee";
                 }
             }
