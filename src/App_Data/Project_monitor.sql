@@ -5,6 +5,8 @@ CREATE SCHEMA IF NOT EXISTS dbo;
 -- [dbo].[ufsFormat](date, 'dd Mmm yyyy') -> '05 Dec 2026'; the code only asks for that format.
 CREATE OR REPLACE FUNCTION dbo.ufsFormat(d timestamp, fmt varchar) RETURNS varchar LANGUAGE sql STABLE
 AS $$SELECT to_char(d, 'DD Mon YYYY')::varchar$$;
+-- SQL Server's GETDATE(), the local date and time (AddNotifications' created_date).
+CREATE OR REPLACE FUNCTION getdate() RETURNS timestamp LANGUAGE sql STABLE AS $$SELECT localtimestamp$$;
 
 CREATE TABLE IF NOT EXISTS EmployeeMaster (EID serial PRIMARY KEY, ECode varchar, EName varchar, EUname varchar,
   Designation varchar, Type varchar, email varchar, Reporting_admin_eid int, user_id int);

@@ -8,7 +8,7 @@ public class AddNotifications
         foreach (string eid in eids.Split(new[] { ',' }, StringSplitOptions.RemoveEmptyEntries))
         {
             dbconnect.ExecuteNonQuery("insert into STf_Notifications (record_id,user_id,status,eid,description,action,page_name,created_date) values ("
-                + record_id + "," + user_id + "," + status + "," + Convert.ToInt32(eid) + ",'" + description.Replace("'", "''") + "'," + action + ",'" + page_name.Replace("'", "''") + "',now())");
+                + record_id + "," + user_id + "," + status + "," + Convert.ToInt32(eid) + ",'" + description.Replace("'", "''") + "'," + action + ",'" + page_name.Replace("'", "''") + "',GETDATE())");
         }
     }
 }
