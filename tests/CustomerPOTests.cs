@@ -101,6 +101,9 @@ public class CustomerPOTests
         await browser.Select("ddl_PrincipalName", principal);
         Assert.Equal("1record found!!!!", browser.Text("lbl_no_search"));
         Assert.Equal("Drawings EC", StageColumns(browser));
+        expired = browser.WithoutSession();
+        await expired.Select("ddl_PrincipalName", principal);
+        Assert.EndsWith("/index.aspx", expired.Url.AbsolutePath);
     }
 
     [Fact]
@@ -133,6 +136,7 @@ public class CustomerPOTests
             Assert.Contains("<stages_id>10</stages_id>", xml);
             Assert.Contains("<stages_id>23</stages_id>", xml);
         }
+        Assert.DoesNotContain("stages_id", await new Browser().PageMethod(Closed + "/bind_principal_colunm", $"{{\"user_id\":\"1\",\"Prince_id\":\"{principal}\"}}"));
     }
 
     // A command (Edit$2, Page$3) of the codes grid.
