@@ -233,8 +233,6 @@ public partial class html_Request_Approval : System.Web.UI.Page
                     int count = Master.count_recodes_app;
                     Master.PropertyMaster_count_records = count - 1;
 
-                    bind_gridview_request();
-
                 }
 
 
@@ -243,6 +241,7 @@ public partial class html_Request_Approval : System.Web.UI.Page
             }
 
         }
+        bind_gridview_request();
 
     }
 
@@ -307,9 +306,6 @@ public partial class html_Request_Approval : System.Web.UI.Page
                                 count = count + 1;
 
 
-                                bind_gridview_percentages_request();
-
-
 
 
                             }
@@ -335,6 +331,7 @@ public partial class html_Request_Approval : System.Web.UI.Page
 
                 }
             }
+            bind_gridview_percentages_request();
 
 
 
@@ -911,8 +908,6 @@ public partial class html_Request_Approval : System.Web.UI.Page
                         int count = Master.count_recodes_app;
                         Master.PropertyMaster_count_records = count - 1;
 
-                        bind_gridview_sub_sub_stage_request();
-
                     }
 
 
@@ -921,6 +916,7 @@ public partial class html_Request_Approval : System.Web.UI.Page
                 }
 
             }
+            bind_gridview_sub_sub_stage_request();
 
 
 
