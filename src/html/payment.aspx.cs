@@ -157,7 +157,9 @@ public partial class html_payment : System.Web.UI.Page
                         btnSubmit.Enabled = false;
                     }
                     else
+                    {
                         btnSubmit.Enabled = true;
+                    }
                     if (txtpono.Text == "")
                     {
                         txtpono.Text = Add_Thousand.add_thousand(dt.Rows[0]["Amount"].ToString());
