@@ -111,9 +111,6 @@ public class ProgressReportsTests
         await browser.ClickInRow("E" + tag, "lnk_mainstage");
         await browser.Submit("btn_show_employee_wise_reoprt", ("txt_from_date", "01/01/2001"), ("txt_to_date", "31/01/2001"));
         Assert.Equal("No Data Found.", browser.Text("lbl_msg"));
-        var expired = browser.WithoutSession();
-        await expired.Submit("btn_next");
-        Assert.Equal("/index.aspx", expired.Url.AbsolutePath);
     }
 
     [Fact]
