@@ -73,8 +73,9 @@ public class CustomerPOTests
     [Fact]
     public async Task A_closed_PO_moves_from_the_pending_list_to_the_closed_list()
     {
-        string principal = Principal(23), empty = Principal(), po = Browser.Unique("PO"), reason = Browser.Unique("Lost");
+        string principal = Principal(23), empty = Principal(), po = Browser.Unique("PO"), other = Browser.Unique("PO"), reason = Browser.Unique("Lost");
         PO(principal, po);
+        PO(empty, other);
         string reasonId = Browser.Scalar($"insert into Enquiry_end_status_master (status_desc, status_value, user_id) values ('{reason}', 5, 1) returning status_id").ToString();
         var browser = await Open(Pending);
         Assert.Equal(DateTime.Now.ToString("MMMM yyyy", CultureInfo.InvariantCulture), browser.Text("lblCurrentMonth"));
@@ -82,6 +83,7 @@ public class CustomerPOTests
         Assert.Contains("Drawn " + po, browser.Html);
         await browser.Select("ddlType", empty);
         Assert.DoesNotContain("Drawn " + po, browser.Html);
+        Assert.Contains("Drawn " + other, browser.Html);
         var expired = browser.WithoutSession();
         await expired.Select("ddlType", principal);
         Assert.EndsWith("/index.aspx", expired.Url.AbsolutePath);
