@@ -193,8 +193,7 @@ public partial class html_Request_Approval : System.Web.UI.Page
                 }
 
 
-                DateTime date_time = System.Convert.ToDateTime(existdate);
-                DateTime date_mm444 = date_time.AddDays(days);
+                DateTime new_pdc_date = existdate.AddDays(days);
 
                 if (item_check_value == 0)
                 {
@@ -203,7 +202,7 @@ public partial class html_Request_Approval : System.Web.UI.Page
 
 
 
-                string up_main_query = "Update  Project_Sub_stages set PDC_date='" + date_mm444 + "', Extanded_days=" + extandeddays + " where substage_id=" + substage_id;
+                string up_main_query = "Update  Project_Sub_stages set PDC_date='" + new_pdc_date + "', Extanded_days=" + extandeddays + " where substage_id=" + substage_id;
 
                 int rec = dbconnect.ExecuteNonQuery(up_main_query);
 
@@ -386,8 +385,6 @@ public partial class html_Request_Approval : System.Web.UI.Page
 
                 int row_index = Convert.ToInt32(e.CommandArgument);
 
-                GridViewRow var = gv_show_request_data.Rows[row_index];
-
 
 
 
@@ -437,15 +434,14 @@ public partial class html_Request_Approval : System.Web.UI.Page
                     }
                 }
 
-                DateTime date_time = System.Convert.ToDateTime(existdate);
-                DateTime date_mm444 = date_time.AddDays(days);
+                DateTime new_pdc_date = existdate.AddDays(days);
 
                 if (item_check_value == 0)
                 {
                     extandeddays = 0;
                 }
 
-                string up_main_query = "Update  Project_Sub_stages set PDC_date='" + date_mm444.ToShortDateString() + "', Extanded_days=" + extandeddays + " where substage_id=" + sub_stage_id;
+                string up_main_query = "Update  Project_Sub_stages set PDC_date='" + new_pdc_date.ToShortDateString() + "', Extanded_days=" + extandeddays + " where substage_id=" + sub_stage_id;
 
                 int rec = dbconnect.ExecuteNonQuery(up_main_query);
 
@@ -477,8 +473,6 @@ public partial class html_Request_Approval : System.Web.UI.Page
             else if (e.CommandName.Equals("NotApprove"))
             {
                 int row_index = Convert.ToInt32(e.CommandArgument);
-
-                GridViewRow var = gv_show_request_data.Rows[row_index];
 
                 Label lblreqid = (Label)gv_show_request_data.Rows[row_index].FindControl("lbl_req_id");
                 hf_row_id.Value = lblreqid.Text;
@@ -521,8 +515,6 @@ public partial class html_Request_Approval : System.Web.UI.Page
 
 
                     int row_index = Convert.ToInt32(e.CommandArgument);
-
-                    GridViewRow var = gv_percentages_approval.Rows[row_index];
 
 
 
@@ -608,7 +600,6 @@ public partial class html_Request_Approval : System.Web.UI.Page
 
 
                 int row_index = Convert.ToInt32(e.CommandArgument);
-                GridViewRow var = gv_percentages_approval.Rows[row_index];
                 Label lblreqid = (Label)gv_percentages_approval.Rows[row_index].FindControl("lbl_req_id1");
                 hf_per_id.Value = lblreqid.Text;
                 popup_for_date_approval.Hide();
@@ -673,8 +664,6 @@ public partial class html_Request_Approval : System.Web.UI.Page
 
                 int row_index = Convert.ToInt32(e.CommandArgument);
 
-                GridViewRow var = gv_sub_sub_stage.Rows[row_index];
-
 
 
 
@@ -735,8 +724,7 @@ public partial class html_Request_Approval : System.Web.UI.Page
                 }
 
 
-                DateTime date_time = System.Convert.ToDateTime(existdate);
-                DateTime date_mm444 = date_time.AddDays(days);
+                DateTime new_pdc_date = existdate.AddDays(days);
 
 
 
@@ -747,7 +735,7 @@ public partial class html_Request_Approval : System.Web.UI.Page
 
 
 
-                string up_main_query = "Update  Project_sub_sub_stage set PDC_date='" + date_mm444.ToShortDateString() + "', Extanded_days=" + extandeddays + " where subsubstage_id=" + subsubstage_id;
+                string up_main_query = "Update  Project_sub_sub_stage set PDC_date='" + new_pdc_date.ToShortDateString() + "', Extanded_days=" + extandeddays + " where subsubstage_id=" + subsubstage_id;
 
 
                 int rec = dbconnect.ExecuteNonQuery(up_main_query);
@@ -786,8 +774,6 @@ public partial class html_Request_Approval : System.Web.UI.Page
             else if (e.CommandName.Equals("NotApprove"))
             {
                 int row_index = Convert.ToInt32(e.CommandArgument);
-
-                GridViewRow var = gv_sub_sub_stage.Rows[row_index];
 
                 Label lblreqid = (Label)gv_sub_sub_stage.Rows[row_index].FindControl("lbl_sub_sub_stage_req_id");
                 hf_row_id.Value = lblreqid.Text;
@@ -870,8 +856,7 @@ public partial class html_Request_Approval : System.Web.UI.Page
                     }
 
 
-                    DateTime date_time = System.Convert.ToDateTime(existdate);
-                    DateTime date_mm444 = date_time.AddDays(days);
+                    DateTime new_pdc_date = existdate.AddDays(days);
 
 
                     if (item_check_value == 0)
@@ -881,7 +866,7 @@ public partial class html_Request_Approval : System.Web.UI.Page
 
 
 
-                    string up_main_query = "Update  Project_sub_sub_stage set PDC_date='" + date_mm444.ToShortDateString() + "', Extanded_days=" + extandeddays + " where subsubstage_id=" + subsub_stage_id;
+                    string up_main_query = "Update  Project_sub_sub_stage set PDC_date='" + new_pdc_date.ToShortDateString() + "', Extanded_days=" + extandeddays + " where subsubstage_id=" + subsub_stage_id;
 
                     int rec = dbconnect.ExecuteNonQuery(up_main_query);
 
