@@ -104,7 +104,7 @@ public partial class html_closed_principal_monitoringstages : System.Web.UI.Page
     {
         try
         {
-            int flag = 0, flag2 = 0, flag3 = 0, flag4 = 0, flag5 = 0, flag6 = 0, flag7 = 0, flag8 = 0, flag9 = 0, flag10 = 0, flag11 = 0, flag12 = 0, flag13 = 0;
+            int enqCol = 0, sumCol = 0, CataCol = 0, rfqCol = 0, revCol = 0, StriCol = 0, PurCol = 0, RecCol = 0, OAIssCol = 0, AckCol = 0, LCIssCol = 0, ComExeCol = 0, InsCol = 0;
             int princeId;
             int.TryParse(ddl_PrincipalName.SelectedValue, out princeId);
             string query = "select stages_id  from Monitoring_stages_id  where princ_id=" + princeId + " and user_id=" + user_id;
@@ -118,117 +118,117 @@ public partial class html_closed_principal_monitoringstages : System.Web.UI.Page
                     if (id == "10")
                     {
                         Gr_PO_Details.Columns[21].Visible = true;
-                        flag=1;
+                        enqCol=1;
                     }
-                    else if(flag == 0)
+                    else if(enqCol == 0)
                     {
                          Gr_PO_Details.Columns[21].Visible = false;
                     }
                     if (id == "14")
                     {
                         Gr_PO_Details.Columns[17].Visible = true;
-                        flag2 = 1;
+                        sumCol = 1;
                     }
-                    else if (flag2 == 0)
+                    else if (sumCol == 0)
                     {
                         Gr_PO_Details.Columns[17].Visible = false;
                     }
                     if (id == "15")
                     {
                         Gr_PO_Details.Columns[25].Visible = true;
-                        flag3 = 1;
+                        CataCol = 1;
                     }
-                    else if (flag3 == 0)
+                    else if (CataCol == 0)
                     {
                         Gr_PO_Details.Columns[25].Visible = false;
                     }
                     if (id == "16")
                     {
                         Gr_PO_Details.Columns[22].Visible = true;
-                        flag4 = 1;
+                        rfqCol = 1;
                     }
-                    else if (flag4 == 0)
+                    else if (rfqCol == 0)
                     {
                         Gr_PO_Details.Columns[22].Visible = false;
                     }
                     if (id == "17")
                     {
                         Gr_PO_Details.Columns[19].Visible = true;
-                        flag5 = 1;
+                        revCol = 1;
                     }
-                    else if (flag5 == 0)
+                    else if (revCol == 0)
                     {
                         Gr_PO_Details.Columns[19].Visible = false;
                     }
                     if (id == "18")
                     {
                         Gr_PO_Details.Columns[20].Visible = true;
-                        flag6 = 1;
+                        StriCol = 1;
                     }
-                    else if (flag6 == 0)
+                    else if (StriCol == 0)
                     {
                         Gr_PO_Details.Columns[20].Visible = false;
                     }
                     if (id == "20")
                     {
                         Gr_PO_Details.Columns[18].Visible = true;
-                        flag7 = 1;
+                        PurCol = 1;
                     }
-                    else if (flag7 == 0)
+                    else if (PurCol == 0)
                     {
                         Gr_PO_Details.Columns[18].Visible = false;
                     }
                     if (id == "21")
                     {
                         Gr_PO_Details.Columns[15].Visible = true;
-                        flag8 = 1;
+                        RecCol = 1;
                     }
-                    else if (flag8 == 0)
+                    else if (RecCol == 0)
                     {
                         Gr_PO_Details.Columns[15].Visible = false;
                     }
                     if (id == "22")
                     {
                         Gr_PO_Details.Columns[16].Visible = true;
-                        flag9 = 1;
+                        OAIssCol = 1;
                     }
-                    else if (flag9 == 0)
+                    else if (OAIssCol == 0)
                     {
                         Gr_PO_Details.Columns[16].Visible = false;
                     }
                     if (id == "23")
                     {
                         Gr_PO_Details.Columns[14].Visible = true;
-                        flag10 = 1;
+                        AckCol = 1;
                     }
-                    else if (flag10 == 0)
+                    else if (AckCol == 0)
                     {
                         Gr_PO_Details.Columns[14].Visible = false;
                     }
                     if (id == "24")
                     {
                         Gr_PO_Details.Columns[26].Visible = true;
-                        flag11 = 1;
+                        LCIssCol = 1;
                     }
-                    else if (flag11 == 0)
+                    else if (LCIssCol == 0)
                     {
                         Gr_PO_Details.Columns[26].Visible = false;
                     }
                     if (id == "25")
                     {
                         Gr_PO_Details.Columns[23].Visible = true;
-                        flag12 = 1;
+                        ComExeCol = 1;
                     }
-                    else if (flag12 == 0)
+                    else if (ComExeCol == 0)
                     {
                         Gr_PO_Details.Columns[23].Visible = false;
                     }
                     if (id == "26")
                     {
                         Gr_PO_Details.Columns[24].Visible = true;
-                        flag13 = 1;
+                        InsCol = 1;
                     }
-                    else if (flag13 == 0)
+                    else if (InsCol == 0)
                     {
                         Gr_PO_Details.Columns[24].Visible = false;
                     }

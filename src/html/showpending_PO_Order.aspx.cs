@@ -137,187 +137,187 @@ public partial class html_showpending_PO_Order :  System.Web.UI.Page
      {
          try
          {
-             int date_1st = 0;
-             int date_2 = 0;
-             int date_3 = 0;
-             int date_4 = 0;
-             int date_5 = 0;
-             int date_6 = 0;
-             int date_7 = 0;
-             int date_8 = 0;
-             int date_9 = 0;
-             int date_10 = 0;
-             int date_11 = 0;
-             int date_12 = 0;
-             int date_14 = 0;
+             int enqCol = 0;
+             int sumCol = 0;
+             int CataCol = 0;
+             int rfqCol = 0;
+             int revCol = 0;
+             int StriCol = 0;
+             int PurCol = 0;
+             int RecCol = 0;
+             int OAIssCol = 0;
+             int AckCol = 0;
+             int LCIssCol = 0;
+             int ComExeCol = 0;
+             int InsCol = 0;
              string query1 = "select stages_id  from Monitoring_stages_id  where princ_id=" + int.Parse(ddlType.SelectedValue) + " and user_id=" + user_id + "";
              dt = new DataTable();
              dt = dbconnect.getData(query1);
              if (dt.Rows.Count > 0)
              {
-                 foreach (DataRow dr1 in dt.Rows)
+                 foreach (DataRow dr in dt.Rows)
                  {
 
 
-                     string val2 = dr1["stages_id"].ToString();
-                     if (val2 == "10")
+                     string stages_id = dr["stages_id"].ToString();
+                     if (stages_id == "10")
                      {
                          Gr_PO_Details.Columns[21].Visible = true;
-                         date_1st = 1; 
+                         enqCol = 1; 
                      }
                      else
                      {
-                         if (date_1st == 0)
+                         if (enqCol == 0)
                          {
                              Gr_PO_Details.Columns[21].Visible = false;
                          }
                      }
 
-                     if (val2 == "14")
+                     if (stages_id == "14")
                      {
                          Gr_PO_Details.Columns[17].Visible = true;
-                         date_2 = 1; 
+                         sumCol = 1; 
                      }
                      else
                      {
-                         if (date_2 == 0)
+                         if (sumCol == 0)
                          {
                              Gr_PO_Details.Columns[17].Visible = false;
                          }
                      }
 
-                     if (val2 == "15")
+                     if (stages_id == "15")
                      {
                          Gr_PO_Details.Columns[25].Visible = true;
-                         date_3 = 1;
+                         CataCol = 1;
                      }
                      else
                      {
-                         if (date_3 == 0)
+                         if (CataCol == 0)
                          {
                              Gr_PO_Details.Columns[25].Visible = false;
                          }
                      }
                      
 
-                     if (val2 == "16")
+                     if (stages_id == "16")
                      {
                          Gr_PO_Details.Columns[22].Visible = true;
-                         date_4 = 1;
+                         rfqCol = 1;
                      }
                      else
                      {
-                         if (date_4 == 0)
+                         if (rfqCol == 0)
                          {
                              Gr_PO_Details.Columns[22].Visible = false;
                          }
                      }
 
-                     if (val2 == "17")
+                     if (stages_id == "17")
                      {
                          Gr_PO_Details.Columns[19].Visible = true;
-                         date_5 = 1;
+                         revCol = 1;
                      }
                      else
                      {
-                         if (date_5 == 0)
+                         if (revCol == 0)
                          {
                              Gr_PO_Details.Columns[19].Visible = false;
                          }
                      }
-                     if (val2 == "18")
+                     if (stages_id == "18")
                      {
                          Gr_PO_Details.Columns[20].Visible = true;
-                         date_6 = 1;
+                         StriCol = 1;
                      }
                      else
                      {
-                         if (date_6 == 0)
+                         if (StriCol == 0)
                          {
                              Gr_PO_Details.Columns[20].Visible = false;
                          }
                      }
-                     if (val2 == "20")
+                     if (stages_id == "20")
                      {
                          Gr_PO_Details.Columns[18].Visible = true;
-                         date_7 = 1;
+                         PurCol = 1;
                      }
                      else
                      {
-                         if (date_7 == 0)
+                         if (PurCol == 0)
                          {
                              Gr_PO_Details.Columns[18].Visible = false;
                          }
                      }
 
-                     if (val2 == "21")
+                     if (stages_id == "21")
                      {
                          Gr_PO_Details.Columns[15].Visible = true;
-                         date_8 = 1;
+                         RecCol = 1;
                      }
                      else
                      {
-                         if (date_8 == 0)
+                         if (RecCol == 0)
                          {
                              Gr_PO_Details.Columns[15].Visible = false;
                          }
                      }
-                     if (val2 == "22")
+                     if (stages_id == "22")
                      {
                          Gr_PO_Details.Columns[16].Visible = true;
-                         date_9 = 1;
+                         OAIssCol = 1;
                      }
                      else
                      {
-                         if (date_9 == 0)
+                         if (OAIssCol == 0)
                          {
                              Gr_PO_Details.Columns[16].Visible = false;
                          }
                      }
-                     if (val2 == "23")
+                     if (stages_id == "23")
                      {
                          Gr_PO_Details.Columns[14].Visible = true;
-                         date_10 = 1;
+                         AckCol = 1;
                      }
                      else
                      {
-                         if (date_10 == 0)
+                         if (AckCol == 0)
                          {
                              Gr_PO_Details.Columns[14].Visible = false;
                          }
                      }
-                     if (val2 == "24")
+                     if (stages_id == "24")
                      {
                          Gr_PO_Details.Columns[26].Visible = true;
-                         date_11 = 1;
+                         LCIssCol = 1;
                      }
                      else
                      {
-                         if (date_11 == 0)
+                         if (LCIssCol == 0)
                          {
                              Gr_PO_Details.Columns[26].Visible = false;
                          }
                      }
-                     if (val2 == "25")
+                     if (stages_id == "25")
                      {
                          Gr_PO_Details.Columns[23].Visible = true;
-                         date_12 = 1;
+                         ComExeCol = 1;
                      }
                      else
                      {
-                         if (date_12 == 0)
+                         if (ComExeCol == 0)
                          {
                              Gr_PO_Details.Columns[23].Visible = false;
                          }
                      }
-                     if (val2 == "26")
+                     if (stages_id == "26")
                      {
                          Gr_PO_Details.Columns[24].Visible = true;
-                         date_14 = 1;
+                         InsCol = 1;
                      }
                      else
                      {
-                         if (date_14 == 0)
+                         if (InsCol == 0)
                          {
                              Gr_PO_Details.Columns[24].Visible = false;
                          }
