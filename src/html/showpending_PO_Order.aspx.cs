@@ -14,8 +14,8 @@ public partial class html_showpending_PO_Order :  System.Web.UI.Page
 
     string to_date = "";
     string start_date = "";
-    private string month22 = "";
-    private string year22 = "";
+    private string month_no = "";
+    private string year = "";
     private string month_sting = "", year_no = "";
     private int user_id;
     public string EID;
@@ -33,21 +33,21 @@ public partial class html_showpending_PO_Order :  System.Web.UI.Page
         {
                 user_id = int.Parse(Session["User_id"].ToString());
                 to_date = DateTime.Now.ToString("dd-MM-yyyy"); //dd-MM-yyyy
-                month22 = System.Convert.ToString(DateTime.Now.Month);
-                year22 = System.Convert.ToString(DateTime.Now.Year);
-                year_no = year22;
-                start_date = 1 + "-" + month22 + "-" + year22; 
-                hf_year_no_enquiry.Value = year22.ToString();
-                hf_month_no_enquiry.Value = month22.ToString();
+                month_no = System.Convert.ToString(DateTime.Now.Month);
+                year = System.Convert.ToString(DateTime.Now.Year);
+                year_no = year;
+                start_date = 1 + "-" + month_no + "-" + year; 
+                hf_year_no_enquiry.Value = year;
+                hf_month_no_enquiry.Value = month_no;
                 hf_from_date_enquiry.Value = start_date;
                 hf_todate_enquiry.Value = to_date;
-                 month_sting = find_month(month22);
-                if (month22 == "11" || month22 == "12" || month22 == "10")
+                 month_sting = find_month(month_no);
+                if (month_no == "11" || month_no == "12" || month_no == "10")
                 {
                 }
                 else
                 {
-                    month22 = "0" + month22;
+                    month_no = "0" + month_no;
                 }
             
                 lblCurrentMonth.Text = month_sting + " " + year_no;
@@ -339,56 +339,56 @@ public partial class html_showpending_PO_Order :  System.Web.UI.Page
 
      public string find_month(string monthnumber)
     {
-        string monthname22 = "";
+        string month = "";
         if (monthnumber == "1")
         {
-            monthname22 = "January";
+            month = "January";
         }
         else if (monthnumber == "2")
         {
-            monthname22 = "February";
+            month = "February";
         }
         else if (monthnumber == "3")
         {
-            monthname22 = "March";
+            month = "March";
         }
         else if (monthnumber == "4")
         {
-            monthname22 = "April";
+            month = "April";
         }
         else if (monthnumber == "5")
         {
-            monthname22 = "May";
+            month = "May";
         }
         else if (monthnumber == "6")
         {
-            monthname22 = "June";
+            month = "June";
         }
         else if (monthnumber == "7")
         {
-            monthname22 = "July";
+            month = "July";
         }
         else if (monthnumber == "8")
         {
-            monthname22 = "August";
+            month = "August";
         }
         else if (monthnumber == "9")
         {
-            monthname22 = "September";
+            month = "September";
         }
         else if (monthnumber == "10")
         {
-            monthname22 = "October";
+            month = "October";
         }
         else if (monthnumber == "11")
         {
-            monthname22 = "November";
+            month = "November";
         }
         else if (monthnumber == "12")
         {
-            monthname22 = "December";
+            month = "December";
         }
-        return monthname22;
+        return month;
     }
 
      
