@@ -221,20 +221,19 @@ public partial class html_payment : System.Web.UI.Page
                 {
                     string lid = "";
                     lid = dbconnect.ExecScal("select MAX(id) from Payment p inner join DebtorsMaster d on p.Rowid = d.Rowid where d.user_id = " + user_id + "");
-                    string s5 = lid;
-                    string lt = emp.find_Assigned_Employee_list_eid(Convert.ToString(user_id), s5, "Payment");
+                    string lt = emp.find_Assigned_Employee_list_eid(Convert.ToString(user_id), lid, "Payment");
                     if (Type == "A")
                     {
-                        antf.notificationadd(Convert.ToInt32(s5), user_id, 1, lt, "", 1, "Paymentupdate");
+                        antf.notificationadd(Convert.ToInt32(lid), user_id, 1, lt, "", 1, "Paymentupdate");
                     }
                     else
                     {
                         alladmineids = emp.find_admin_list_eid(Convert.ToString(user_id));
-                        antf.notificationadd(Convert.ToInt32(s5), user_id, 1, lt, "", 1, "Paymentupdate");
-                        antf.notificationadd(Convert.ToInt32(s5), user_id, 1, alladmineids, "", 1, "Paymentupdate");
+                        antf.notificationadd(Convert.ToInt32(lid), user_id, 1, lt, "", 1, "Paymentupdate");
+                        antf.notificationadd(Convert.ToInt32(lid), user_id, 1, alladmineids, "", 1, "Paymentupdate");
                     }
                     hf_subject_emp.Value = "-New payment added - By " + hf_employeename.Value;
-                    string receivepayment = Add_Thousand.add_thousand(txtAmount.Text.ToString());
+                    string receivepayment = Add_Thousand.add_thousand(txtAmount.Text);
                     if (!receivepayment.Contains(".") == true)
                     {
                         receivepayment = receivepayment + ".00";
@@ -301,7 +300,6 @@ public partial class html_payment : System.Web.UI.Page
             if (dt.Rows.Count > 0)
             {
                 GridView2.DataSource = dt;
-                string pagecount = dt.Rows.Count + " records found.";
                 GridView2.DataBind();
             }
             else
@@ -330,26 +328,24 @@ public partial class html_payment : System.Web.UI.Page
             string cust_name = ((Label)gvr.FindControl("lblCrName0")).Text;
 
             string del = "update payment set delestatus='Y' where Id=" + Convert.ToInt64(rid.Text) + " ";
-            System.Text.StringBuilder sql = new System.Text.StringBuilder(del);
-            dbconnect.ExecuteNonQuery(sql.ToString());
+            dbconnect.ExecuteNonQuery(del);
             lbl_delete_msg.Text = "Record deleted successfully.";
             lbl_delete_msg.Visible = true;
             try
             {
-                string s5 = rid.Text;
-                string lt = emp.find_Assigned_Employee_list_eid(Convert.ToString(user_id), s5, "Payment");
+                string lt = emp.find_Assigned_Employee_list_eid(Convert.ToString(user_id), rid.Text, "Payment");
                 if (Type == "A")
                 {
-                    antf.notificationadd(Convert.ToInt32(s5), user_id, 1, lt, "", 3, "Paymentupdate");
+                    antf.notificationadd(Convert.ToInt32(rid.Text), user_id, 1, lt, "", 3, "Paymentupdate");
                 }
                 else
                 {
                     alladmineids = emp.find_admin_list_eid(Convert.ToString(user_id));
-                    antf.notificationadd(Convert.ToInt32(s5), user_id, 1, lt, "", 3, "Paymentupdate");
-                    antf.notificationadd(Convert.ToInt32(s5), user_id, 1, alladmineids, "", 3, "Paymentupdate");
+                    antf.notificationadd(Convert.ToInt32(rid.Text), user_id, 1, lt, "", 3, "Paymentupdate");
+                    antf.notificationadd(Convert.ToInt32(rid.Text), user_id, 1, alladmineids, "", 3, "Paymentupdate");
                 }
                 hf_subject_emp.Value = "- Payment Deleted - By " + hf_employeename.Value;
-                string receivepayment = Add_Thousand.add_thousand(amount.ToString());
+                string receivepayment = Add_Thousand.add_thousand(amount);
                 if (!receivepayment.Contains(".") == true)
                 {
                     receivepayment = receivepayment + ".00";
@@ -359,9 +355,9 @@ public partial class html_payment : System.Web.UI.Page
                 string upd_alert_bn = bank;
                 string upd_alert = upd_alert_rp + ", Payment Type : " + upd_alert_pt + ", Bank Details : " + upd_alert_bn;
                 string sbody = Common_mail_messages.Message_admin_to_members1(user_id, EID, "Payment Deleted.", cust_name, upd_alert, "");
-                string admin_emailID = emp.find_Assigned_Employee_list_emails(Convert.ToString(user_id), s5, "Payment");
-                th1 = new System.Threading.Thread(() => Proc1(admin_emailID, sbody));
-                th1.Start();
+                string admin_emailID = emp.find_Assigned_Employee_list_emails(Convert.ToString(user_id), rid.Text, "Payment");
+                mail_thread = new System.Threading.Thread(() => send_notification_mail(admin_emailID, sbody));
+                mail_thread.Start();
             }
             catch (Exception exe)
             {
@@ -416,20 +412,19 @@ public partial class html_payment : System.Web.UI.Page
             }
             try
             {
-                string s5 = rid;
-                string lt = emp.find_Assigned_Employee_list_eid(Convert.ToString(user_id), s5, "Payment");
+                string lt = emp.find_Assigned_Employee_list_eid(Convert.ToString(user_id), rid, "Payment");
                 if (Type == "A")
                 {
-                    antf.notificationadd(Convert.ToInt32(s5), user_id, 1, lt, "", 2, "Paymentupdate");
+                    antf.notificationadd(Convert.ToInt32(rid), user_id, 1, lt, "", 2, "Paymentupdate");
                 }
                 else
                 {
                     alladmineids = emp.find_admin_list_eid(Convert.ToString(user_id));
-                    antf.notificationadd(Convert.ToInt32(s5), user_id, 1, lt, "", 2, "Paymentupdate");
-                    antf.notificationadd(Convert.ToInt32(s5), user_id, 1, alladmineids, "", 2, "Paymentupdate");
+                    antf.notificationadd(Convert.ToInt32(rid), user_id, 1, lt, "", 2, "Paymentupdate");
+                    antf.notificationadd(Convert.ToInt32(rid), user_id, 1, alladmineids, "", 2, "Paymentupdate");
                 }
                 hf_subject_emp.Value = "- Payment Updated - By " + hf_employeename.Value;
-                string upd_rece_pay = Add_Thousand.add_thousand(receivepayment.ToString());
+                string upd_rece_pay = Add_Thousand.add_thousand(receivepayment);
                 if (!upd_rece_pay.Contains(".") == true)
                 {
                     upd_rece_pay = upd_rece_pay + ".00";
@@ -439,9 +434,9 @@ public partial class html_payment : System.Web.UI.Page
                 string upd_alert_bn = bank;
                 string upd_alert = upd_alert_rp + ", Payment Type : " + upd_alert_pt + ", Bank Details : " + upd_alert_bn;
                 string sbody = Common_mail_messages.Message_admin_to_members1(user_id, EID, "Payment Updated.", cust_name, upd_alert, "");
-                string admin_emailID = emp.find_Assigned_Employee_list_emails(Convert.ToString(user_id), s5, "Payment");
-                th1 = new System.Threading.Thread(() => Proc1(admin_emailID, sbody));
-                th1.Start();
+                string admin_emailID = emp.find_Assigned_Employee_list_emails(Convert.ToString(user_id), rid, "Payment");
+                mail_thread = new System.Threading.Thread(() => send_notification_mail(admin_emailID, sbody));
+                mail_thread.Start();
             }
             catch (Exception exe)
             {
@@ -470,9 +465,9 @@ public partial class html_payment : System.Web.UI.Page
         BindGrid2();
 
     }
-    System.Threading.Thread th1;
+    System.Threading.Thread mail_thread;
 
-    private void Proc1(string admin_emailID, string sbody)
+    private void send_notification_mail(string admin_emailID, string sbody)
     {
         try
         {
