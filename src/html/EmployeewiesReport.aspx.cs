@@ -53,8 +53,8 @@ public partial class html_EmployeewiesReport : System.Web.UI.Page
                 Date_year = Convert.ToString(DateTime.Now.Year);
 
                 current_year = Date_year;
-                hf_year_no.Value = Date_year.ToString();
-                hf_month_no.Value = mont_No.ToString();
+                hf_year_no.Value = Date_year;
+                hf_month_no.Value = mont_No;
                 current_month_name = find_month(mont_No);
                
                 lbl_month_year.Text = current_month_name +" "+ current_year;
@@ -226,7 +226,6 @@ public partial class html_EmployeewiesReport : System.Web.UI.Page
             if (e.CommandName.Equals("Select") && designation == "Director")
             {
                 int index = Convert.ToInt32(e.CommandArgument);
-                GridViewRow gr = gv_employee_list.Rows[index];
                 Label emp_id = (Label)gv_employee_list.Rows[index].FindControl("lbl_empid");
                 hf_empID.Value = emp_id.Text;
                 bind_employee_list();
@@ -313,8 +312,8 @@ public partial class html_EmployeewiesReport : System.Web.UI.Page
             current_year = Date_year;
 
             today_date = "1" + "/" + mont_No + "/" + Date_year;
-            hf_year_no.Value = Date_year.ToString();
-            hf_month_no.Value = mont_No.ToString();
+            hf_year_no.Value = Date_year;
+            hf_month_no.Value = mont_No;
             hf_from_date.Value = today_date;
             hf_todate.Value = musterday;
             current_month_name = find_month(mont_No);
@@ -405,21 +404,21 @@ public partial class html_EmployeewiesReport : System.Web.UI.Page
             return;              
         try
         {
-            Label lbl_quote_send_to_t_pname = (Label)e.Row.FindControl("lblQuoteSendToPName5");
+            Label lbl_add_date = (Label)e.Row.FindControl("lblQuoteSendToPName5");
             Label lbl_total_emp_work = (Label)e.Row.FindControl("lbl_emp_total_work_time");
            
             if (report_date == "")
             {
-                report_date = lbl_quote_send_to_t_pname.Text;
+                report_date = lbl_add_date.Text;
                 lbl_total_emp_work.Text= find_employee_wise_day_work_time_total(hf_empID.Value, report_date);                
             }
-            else if (report_date == lbl_quote_send_to_t_pname.Text)
+            else if (report_date == lbl_add_date.Text)
             {
-                lbl_quote_send_to_t_pname.Text = "";
+                lbl_add_date.Text = "";
             }
             else
             {
-                report_date = lbl_quote_send_to_t_pname.Text;
+                report_date = lbl_add_date.Text;
                 lbl_total_emp_work.Text = find_employee_wise_day_work_time_total(hf_empID.Value, report_date);                
 
             }
@@ -543,14 +542,9 @@ public partial class html_EmployeewiesReport : System.Web.UI.Page
             {
                 if (Monthno == 0)
                 {
-                    DateTime dates = DateTime.Now;                 // for end date musterday
-                    musterday = dates.ToString("dd/MM/yyyy");
-
-                    DateTime months = DateTime.Now;             // for month
-                    mont_No = Convert.ToString(months.Month);
-
-                    DateTime year = DateTime.Now;             // for year
-                    Date_year = Convert.ToString(year.Year);
+                    musterday = DateTime.Now.ToString("dd/MM/yyyy");
+                    mont_No = Convert.ToString(DateTime.Now.Month);
+                    Date_year = Convert.ToString(DateTime.Now.Year);
                     current_year = Date_year;
                     today_date = "1" + "/" + mont_No + "/" + Date_year;
                 }
@@ -565,8 +559,8 @@ public partial class html_EmployeewiesReport : System.Web.UI.Page
                     musterday = maxday.ToString() + "/" + Monthno.ToString() + "/" + YearNo.ToString();
                     today_date = "1" + "/" + Monthno + "/" + YearNo;
                 }
-                md.yearno = current_year.ToString();
-                md.monthno = mont_No.ToString();
+                md.yearno = current_year;
+                md.monthno = mont_No;
                 md.startdate = today_date;
                 md.enddate = musterday;
                 current_month_name = find_month_name(mont_No);
