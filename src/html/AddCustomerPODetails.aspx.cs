@@ -232,8 +232,8 @@ public partial class html_AddCustomerPODetails : System.Web.UI.Page
             {
                 if (Type == "E" || Type=="VA")
                 {
-                    string str = "";
-                    dt = dbconnect.getData("select p.Principal_Name,c.CName as CrName, (SELECT [dbo].[ufsFormat] (ac.Date, 'dd Mmm yyyy')) as showdate ,ac.* from  Add_Customer_PO_Details ac inner join principal_Master p on p.Prince_id=ac.prince_id inner join ClientMaster c on c.CID=ac.Cust_id  where ac.user_id=" + user_id + " and ac.prince_id=" + Convert.ToInt32(ddl_PrincipalName.SelectedValue) + (str == "" ? "" : " and c.CrCity in(" + str + ")") + "  and  Status is NULL");
+                    string arr_city = "";
+                    dt = dbconnect.getData("select p.Principal_Name,c.CName as CrName, (SELECT [dbo].[ufsFormat] (ac.Date, 'dd Mmm yyyy')) as showdate ,ac.* from  Add_Customer_PO_Details ac inner join principal_Master p on p.Prince_id=ac.prince_id inner join ClientMaster c on c.CID=ac.Cust_id  where ac.user_id=" + user_id + " and ac.prince_id=" + Convert.ToInt32(ddl_PrincipalName.SelectedValue) + (arr_city == "" ? "" : " and c.CrCity in(" + arr_city + ")") + "  and  Status is NULL");
                 }
                 else
                 {
@@ -413,7 +413,7 @@ public partial class html_AddCustomerPODetails : System.Web.UI.Page
         {
             bind_enquiry_end_status();
             LinkButton butt = (LinkButton)sender;
-            report_id = butt.CommandArgument.ToString();
+            report_id = butt.CommandArgument;
             HiddenField_close.Value = report_id;
             ModalPopupExtende11.Show();
         }
@@ -472,7 +472,7 @@ public partial class html_AddCustomerPODetails : System.Web.UI.Page
         }
     }
     public void update_monitoringstages_ref_close
-  (string prince_id, string reason)
+  (string po_id, string reason)
     {
         try
         {
@@ -480,7 +480,7 @@ public partial class html_AddCustomerPODetails : System.Web.UI.Page
             SqlCommand cmd_info = new SqlCommand("sp_update_Monitoring_stages_close_ref", cn);
             cmd_info.CommandType = CommandType.StoredProcedure;
             cmd_info.Parameters.Add("@user_id", SqlDbType.BigInt).Value = user_id;
-            cmd_info.Parameters.Add("@PO_id", SqlDbType.Int).Value = prince_id;
+            cmd_info.Parameters.Add("@PO_id", SqlDbType.Int).Value = po_id;
             cmd_info.Parameters.Add("@Resaon", SqlDbType.VarChar).Value = reason;
             cn.Open();
             cmd_info.ExecuteNonQuery();
