@@ -47,7 +47,7 @@ public partial class html_Send_request1 : System.Web.UI.Page
 
         if (Request.QueryString["sub"] != null) //to enable % change textbox
         {
-            sub_stage_id = Convert.ToInt32(Request.QueryString["sub"].ToString());
+            sub_stage_id = Convert.ToInt32(Request.QueryString["sub"]);
             pnl_request_for_percentages.Visible = true;
 
 
@@ -57,7 +57,7 @@ public partial class html_Send_request1 : System.Web.UI.Page
         {
             if (Request.QueryString["m_s"] != null)  //to enable completion date textbox
             {
-                main_stage_id = Convert.ToInt32(Request.QueryString["m_s"].ToString());
+                main_stage_id = Convert.ToInt32(Request.QueryString["m_s"]);
                 pnl_date_request.Visible = true;
                 
             }
@@ -67,7 +67,7 @@ public partial class html_Send_request1 : System.Web.UI.Page
             }
             if (Request.QueryString["ss"] != null)
             {
-                sub_stage_id = Convert.ToInt32(Request.QueryString["ss"].ToString());
+                sub_stage_id = Convert.ToInt32(Request.QueryString["ss"]);
                 string sql = "select [sub_stage_desc],convert(char(10),start_date,105)as start_date,CONVERT(char (10),PDC_date,105)as pd_date, PDC_date,substage_id,substage_percentages from [Project_Sub_stages] where substage_id=" + sub_stage_id+"  and user_id="+User_id;
                 dt = new DataTable();
                 dt = dbconnect.getData(sql);
