@@ -143,7 +143,7 @@ public partial class Admin_AddExpenses : System.Web.UI.Page
             TANarration = txtTANarration.Text.Trim();
             otherNarration = txtOtherNarration.Text.Trim();
 
-            DateTime toDate1 = Convert.ToDateTime(txtDate.Text);
+            DateTime submittedDate = Convert.ToDateTime(txtDate.Text);
 
 
             cn.ConnectionString = ConfigurationManager.ConnectionStrings["Project_monitorConnectionString"].ConnectionString;
@@ -151,7 +151,7 @@ public partial class Admin_AddExpenses : System.Web.UI.Page
             cmd.CommandType = CommandType.StoredProcedure;
 
             cmd.Parameters.Add("@EmpID", SqlDbType.BigInt).Value = EID;
-            cmd.Parameters.Add("@SubmittedDate", SqlDbType.DateTime).Value = toDate1;
+            cmd.Parameters.Add("@SubmittedDate", SqlDbType.DateTime).Value = submittedDate;
             cmd.Parameters.Add("@TA", SqlDbType.Decimal).Value =TA;
             cmd.Parameters.Add("@DA", SqlDbType.Decimal).Value = DA;
             cmd.Parameters.Add("@Lodging", SqlDbType.Decimal).Value = Lodging;

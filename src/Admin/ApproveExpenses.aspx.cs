@@ -53,8 +53,8 @@ public partial class Admin_ApproveExpenses : System.Web.UI.Page
 
     protected void lnkEName_Click(object sender, EventArgs e)
     {
-        LinkButton lnkRemove = (LinkButton)sender;
-        GridViewRow gvRow = (GridViewRow)lnkRemove.NamingContainer;
+        LinkButton lnkEName = (LinkButton)sender;
+        GridViewRow gvRow = (GridViewRow)lnkEName.NamingContainer;
         if (gvRow != null)
         {
             EID = Convert.ToInt32(((Label)gvRow.FindControl("lblEID")).Text);

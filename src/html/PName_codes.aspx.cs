@@ -113,13 +113,13 @@ public partial class html_PName_codes : System.Web.UI.Page
 
     protected void UpdateCustomer(object sender, GridViewUpdateEventArgs e)
     {
-        String custcode = ((Label)GridView1.Rows[e.RowIndex].FindControl("lblPCode")).Text;
-        String custname = ((TextBox)GridView1.Rows[e.RowIndex].FindControl("txtPName")).Text;
+        String code = ((Label)GridView1.Rows[e.RowIndex].FindControl("lblPCode")).Text;
+        String name = ((TextBox)GridView1.Rows[e.RowIndex].FindControl("txtPName")).Text;
         SqlCommand cmd = new SqlCommand();
         cmd.CommandType = CommandType.Text;
         cmd.CommandText = @"update PName_codes set PName=@PName where PCode=@PCode; select PCode,PName from PName_codes";
-        cmd.Parameters.Add("@PCode", SqlDbType.VarChar).Value = custcode;
-        cmd.Parameters.Add("@PName", SqlDbType.VarChar).Value = custname;
+        cmd.Parameters.Add("@PCode", SqlDbType.VarChar).Value = code;
+        cmd.Parameters.Add("@PName", SqlDbType.VarChar).Value = name;
         GridView1.EditIndex = -1;
         GridView1.DataSource = GetData(cmd);
         GridView1.DataBind();
